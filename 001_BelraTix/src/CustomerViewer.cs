@@ -1,6 +1,6 @@
 using System.Data;
 using System;
-using BELDAVIKInterface;
+using DSMInterface;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

@@ -274,11 +274,11 @@ namespace BelraTix
                 {
                     // The "0" first line is the marker left once the batch has run, meaning
                     // nothing more to install.
-                    result = false;
+                    result = true;
                 }
                 else
                 {
-                    result = true;
+                    result = false;
                 }
                 msmqTextReader.Close();
             }
@@ -309,11 +309,11 @@ namespace BelraTix
                 // database is already loaded.
                 if (setupTextReader.ReadLine() == "0")
                 {
-                    result = false;
+                    result = true;
                 }
                 else
                 {
-                    result = true;
+                    result = false;
                 }
                 setupTextReader.Close();
             }

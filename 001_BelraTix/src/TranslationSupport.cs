@@ -62,8 +62,7 @@ namespace BelraTix
 		/// </remarks>
 		static public bool LoadStrings()
 		{
-			// fRet is true on success and also after any exception, so a false return never
-			// signals failure.
+			// fRet is true on success and false when the file cannot be read.
 			bool fRet = true;
 
 			try
@@ -137,7 +136,7 @@ namespace BelraTix
 			}
 			catch
 			{
-				fRet = true;
+				fRet = false;
 			}
 
 			return fRet;

@@ -13,16 +13,15 @@ using ICSharpCode.SharpZipLib.Zip;
 using BelraTix.Utility;
 using BelraTix.DSMServer;
 using BelraTix.Agent_Workflow;
-using DSMUtilities.Utilities;
+using static DSMUtilities.Utilities;
 using DSMInterface;
 using BelraTix.Popups;
 using BelraTix.Patching;
 using Process = System.Diagnostics.Process;
-using TranslatorLibrary;
 using System.Messaging;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using DSMUtilities.Utilities;
+using static DSMUtilities.Utilities;
 using DSMInterface;
 using BelraTix.Agent_Workflow;
 
@@ -306,7 +305,7 @@ namespace BelraTix
 
         private void StartConnectionOnStartup()
         {
-            string attributeValue = ConfigurationData.GetUserAttribute(_userName, "DSM", "AutoConnect");
+            string attributeValue = GetUserAttribute(_userName, "DSM", "AutoConnect");
 
             bool autoStartConnection = true;
 
@@ -386,7 +385,7 @@ namespace BelraTix
                 }
                 else
                 {
-                    ConfigurationData.SetPastDueUses(_userName, pastDue - 1);
+                    SetPastDueUses(_userName, pastDue - 1);
                     HideAuthenticationControl();
                     display = true;
                 }
@@ -473,7 +472,7 @@ namespace BelraTix
 
         private void AuthenticationSuccessful()
         {
-            _userName = ConfigurationData.GetDSMUserName();
+            _userName = GetDSMUserName();
             _transfersEnabled = true;
             pnlAuthentication.Visible = false;
             newsViewer.Visible = true;
@@ -878,7 +877,7 @@ namespace BelraTix
         {
             if (connected == true)
             {
-                ConfigurationData.UpdateUserDRMAttribute(_userName, "DSM", "LastTimeConnectedToServer", DateTime.Now.ToOADate().ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."));
+                UpdateUserDRMAttribute(_userName, "DSM", "LastTimeConnectedToServer", DateTime.Now.ToOADate().ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."));
                 WriteActivity("DSM", "Connected to DSM");
 
                 if (ARM.GetUserInformation(_userName).IsDistributor == false)
@@ -1187,7 +1186,7 @@ namespace BelraTix
 
         private void ribtnAddCustomer_Click(object sender, EventArgs e)
         {
-            Customer customer = new Customer();
+            Popups.Customer customer = new Popups.Customer();
             customer.ShowDialog();
 
             customerViewer.SetupCustomers();
@@ -1203,7 +1202,7 @@ namespace BelraTix
                 return;
             }
 
-            Customer customer = new Customer(s);
+            Popups.Customer customer = new Popups.Customer(s);
             customer.ShowDialog();
 
             customerViewer.SetupCustomers();
@@ -1212,7 +1211,7 @@ namespace BelraTix
 
         private void ribtnAddDevice_Click(object sender, EventArgs e)
         {
-            Device device = new Device();
+            Popups.Device device = new Popups.Device();
             device.ShowDialog();
 
             deviceViewer.SetupDevices();
@@ -1229,7 +1228,7 @@ namespace BelraTix
                 return;
             }
 
-            Device device = new Device(dk.SerialNumber, dk.CustomerID);
+            Popups.Device device = new Popups.Device(dk.SerialNumber, dk.CustomerID);
             device.ShowDialog();
 
             deviceViewer.SetupDevices();
@@ -1251,7 +1250,7 @@ namespace BelraTix
         {
             if (Visible && !_firstStart)
             {
-                if(!ConfigurationData.DSMConfigurationData.DoesNET35FrameworkExist())
+                if(!DSMConfigurationData.DoesNET35FrameworkExist())
                 {
                     MessageBox.Show("The .NET 3.5 framework is not installed. Technician Dashboard will now download and install .NET 3.5. This is a large download and may take some time.\n\nEstimated Time:\n\nDial Up: 9 hours\nDSL/Cable (256k): 2 hours\nDSL/Cable (768k): 40 minutes\nT1: 20 minutes");
 
@@ -1352,7 +1351,7 @@ namespace BelraTix
 
         private bool PatchDSMPatcher(string relativeDirectory)
         {
-            string localdir = ConfigurationData.GetSTMPath();
+            string localdir = GetSTMPath();
             // first two parts of relative directory are already part of localdir
             string zippath = Path.Combine(localdir, "DSM\\" + relativeDirectory + "\\Patcher.zip");
             int result = PatchDeployment.DeployPatch(zippath, localdir, "", null);

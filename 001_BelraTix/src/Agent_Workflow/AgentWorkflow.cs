@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using DSMTransferUtilities = DSMUtilities.DSMTransferUtilities;
 using DSMUtilities;
 using System.Windows.Forms;
 using DSMInterface;

@@ -1,6 +1,6 @@
 using System.Data.SqlClient;
 using System.Data;
-using DSMUtilities.Utilities;
+using static DSMUtilities.Utilities;
 
 namespace BelraTix.Data_Classes
 {

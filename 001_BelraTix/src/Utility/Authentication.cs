@@ -1,5 +1,5 @@
-using ARM.SessionManagement;
-using DSMUtilities.Utilities;
+using DSMUtilities;
+using static DSMUtilities.Utilities;
 using System;
 using System.Data.SqlClient;
 

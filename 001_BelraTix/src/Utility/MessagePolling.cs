@@ -161,7 +161,7 @@ namespace BelraTix.Utility
                 
                 catch(Exception e)
                 {
-                    DSMUtilities.ErrorLog.WriteToErrorLog("Error in PollForMessage() " + e.Message);
+                    ErrorLog.WriteToErrorLog("Error in PollForMessage() " + e.Message);
                     throw e;
                 }
             }
