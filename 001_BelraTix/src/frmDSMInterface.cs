@@ -637,7 +637,8 @@ namespace BelraTix
         {
             FileInformation file = new FileInformation();
             file.serviceTool = fileData.serviceTool;
-            file.localPath = fileData.localDirectory;
+            file.fileName = Path.GetFileName(fileData.serverPath);
+            file.localPath = Path.Combine(fileData.localDirectory, file.fileName);
             
             file.fullServerPath = Path.Combine(Path.Combine(ConfigurationData.FileShareSite, file.serviceTool), fileData.serverPath);
 

@@ -1,0 +1,46 @@
+using System.IO;
+using DSMUtilities;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DSM.Tests
+{
+    /// <summary>Writes the encrypted user and DRM files the program reads from its config folder.</summary>
+    static class TestFiles
+    {
+        public static string ConfigPath(string name)
+        {
+            return Path.Combine(Utilities.GetConfigDirectory(), name);
+        }
+
+        public static void WriteEncrypted(string name, string xml)
+        {
+            Directory.CreateDirectory(Utilities.GetConfigDirectory());
+            File.WriteAllText(ConfigPath(name), Encryption.Encrypt(xml));
+        }
+
+        public static string ReadDecrypted(string name)
+        {
+            return Encryption.Decrypt(File.ReadAllText(ConfigPath(name)));
+        }
+
+        public static void WriteUser(string technicianID, string dsmToolElements)
+        {
+            WriteEncrypted("DSMUsers.xml", "<Users><User technicianID=\"" + technicianID + "\"><ServiceTools>" +
+                "<ServiceTool><Name>DSM</Name>" + dsmToolElements + "</ServiceTool></ServiceTools></User></Users>");
+        }
+
+        public static void WriteDRM(string technicianID, params string[] toolAndPeriod)
+        {
+            string apps = "";
+            for (int i = 0; i < toolAndPeriod.Length; i += 2)
+            {
+                apps += "<Application Name=\"" + toolAndPeriod[i] + "\"><ConfigurationSettings><AuthenticationPeriod>" +
+                    toolAndPeriod[i + 1] + "</AuthenticationPeriod></ConfigurationSettings></Application>";
+            }
+            WriteEncrypted(technicianID.ToUpper() + ".xml", "<DRM><UserDetails /><ApplicationSettings>" + apps +
+                "</ApplicationSettings></DRM>");
+        }
+    }
+}
