@@ -35,6 +35,7 @@ namespace BelraTix
         private string[] _filter = new string[] { "", "", "", "", "", "", "", "", "1"}; // 9th column is hidden and sets selected/non-selected mode
         private Boolean _allowEndEdit = false;
         private Boolean _populating = false;
+        private Boolean _reloadPending = false;
         #endregion
 
         #region Constructors
@@ -192,7 +193,8 @@ namespace BelraTix
         private void PopulateGridAsynch(string[] filter)
         {
             // Only one load runs at a time; a request arriving while _populating is set is
-            // dropped, not queued.
+            // remembered and run with the then current _filter once the running load ends.
+            _reloadPending = _populating;
             if (_populating)
                 return;
             _populating = true;
@@ -226,6 +228,8 @@ namespace BelraTix
             // Cleared last, on the UI thread, so a new load can start only after the grid and
             // handlers are fully restored.
             _populating = false;
+            if (_reloadPending)
+                PopulateGridAsynch(_filter);
         }
         private void PopulateGridInBackground(object filter)
         {

@@ -35,6 +35,7 @@ namespace BelraTix
         private bool _allowEndEdit = false;
         private DataTable _dt;
         private bool _populating = false;
+        private bool _reloadPending = false;
 
         public class DeviceKeys
         {
@@ -120,8 +121,9 @@ namespace BelraTix
 
         private void PopulateGridAsynch(string[] filter)
         {
-            // Only one load runs at a time; a request made during a load is dropped, not queued,
-            // and _filter may be newer than what is shown.
+            // Only one load runs at a time; a request made during a load is remembered and run
+            // with the then current _filter once the running load ends.
+            _reloadPending = _populating;
             if (_populating)
                 return;
 
@@ -167,6 +169,8 @@ namespace BelraTix
             // Cleared last, after the handlers are reattached, so a new load cannot start while
             // the grid is half set up.
             _populating = false;
+            if (_reloadPending)
+                PopulateGridAsynch(_filter);
         }
 
         private void PopulateGridInBackground(object filter)

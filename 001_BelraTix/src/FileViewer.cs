@@ -262,13 +262,12 @@ namespace BelraTix
                 string path = "";
                 if (treeViewFiles.SelectedNode != null)
                 {
-                    // Only the node text is kept, so after the rebuild the first node with that
-                    // name anywhere in the tree is reselected, which may sit under a different
-                    // tool.
-                    path = treeViewFiles.SelectedNode.Text;
+                    // The node's full path (root, tool and folders) is kept, so after the rebuild
+                    // the same folder of the same tool is reselected.
+                    path = treeViewFiles.SelectedNode.FullPath;
                 }
                 PopulateTreeView();
-                // If the name is no longer found, node is null and the selection is cleared.
+                // If the path is no longer found, node is null and the selection is cleared.
                 TreeNode node = treeViewFiles.Nodes.Count > 0 ? FindNode(path, treeViewFiles.Nodes[0]) : null;
                 ExpandAllParents(node);
                 treeViewFiles.SelectedNode = node;
@@ -415,7 +414,7 @@ namespace BelraTix
         {
             //get old selected node fullpath
             string path = "";
-            if (treeViewFiles.SelectedNode != null) path = treeViewFiles.SelectedNode.Text;
+            if (treeViewFiles.SelectedNode != null) path = treeViewFiles.SelectedNode.FullPath;
 
             //Then Refresh everything
             PopulateTreeView();
@@ -429,9 +428,9 @@ namespace BelraTix
         //Find Node Utility
         private TreeNode FindNode(string name, TreeNode searchNode)
         {
-            // Depth-first search that matches only the node text and returns the first hit; null
-            // if nothing matches.
-            if (searchNode.Text == name) return searchNode;
+            // Depth-first search that matches the node's full path and returns the hit; null if
+            // nothing matches.
+            if (searchNode.FullPath == name) return searchNode;
 
             TreeNode rNode = null;
             foreach (TreeNode node in searchNode.Nodes)

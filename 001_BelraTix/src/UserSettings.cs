@@ -85,17 +85,23 @@ namespace BelraTix
 
                 // next connection
                 Nullable<DateTime> connectionDate = Utilities.GetLastAuthenticationDate(userName, "DSM");
-                if (connectionDate != null)
+                if (connectionDate == null)
                 {
-                    // The next required connection is the last DSM authentication plus the
-                    // authentication period in days. For example, authenticated on the 1st with a
-                    // 30-day period gives the 31st. With no recorded authentication, the period is
-                    // counted from now.
-                    lblNextRequiredConnectionText.Text = connectionDate.Value.AddDays(period).ToString();
+                    // With no recorded authentication, authentication is already demanded, so the
+                    // next required connection is now.
+                    lblNextRequiredConnectionText.Text = DateTime.Now.ToString();
+                }
+                else if (period == -1)
+                {
+                    // An unlimited period (-1) requires no further connection, so no date is shown.
+                    lblNextRequiredConnectionText.Text = TranslationSupport.getText("USERSETTINGS_MESSAGE_UNLIMITED");
                 }
                 else
                 {
-                    lblNextRequiredConnectionText.Text = DateTime.Now.AddDays(period).ToString();
+                    // The next required connection is the last DSM authentication plus the
+                    // authentication period in days. For example, authenticated on the 1st with a
+                    // 30-day period gives the 31st.
+                    lblNextRequiredConnectionText.Text = connectionDate.Value.AddDays(period).ToString();
                 }
 
                 chkAutoConnection.Enabled = true;

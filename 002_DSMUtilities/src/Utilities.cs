@@ -484,13 +484,11 @@ namespace DSMUtilities
                 {
                     if (node.Attributes["name"].Value.ToUpper() == "DASHBOARD")
                     {
-                        XmlAttribute att = node.Attributes["name"];
-                        // RemoveAll drops attributes as well as children, so the name attribute is
-                        // kept and put back. Every other child of DASHBOARD, such as UploadQueue
-                        // or DeleteData, is discarded and only OutOfSequenceFiles remains. An
-                        // empty list leaves an empty OutOfSequenceFiles element.
-                        node.RemoveAll();
-                        node.Attributes.Append(att);
+                        // Only the old OutOfSequenceFiles is replaced; every other child of
+                        // DASHBOARD, such as UploadQueue or DeleteData, stays. An empty list
+                        // leaves an empty OutOfSequenceFiles element.
+                        if (node["OutOfSequenceFiles"] != null)
+                            node.RemoveChild(node["OutOfSequenceFiles"]);
                         XmlElement element = xml.CreateElement("OutOfSequenceFiles");
                         foreach (int sequenceNumber in lstSequenceNumbers)
                         {
@@ -900,9 +898,9 @@ namespace DSMUtilities
         }
 
         /// <summary>
-        /// Passing null for serviceTool scans every tool. Because the list is recreated for each
-        /// tool that has providers, the result holds only the last such tool's providers. Returns
-        /// null when none are found. With a tool name, the loop ends at the first matching tool.
+        /// Passing null for serviceTool scans every tool and gathers the providers of all of them,
+        /// each once. Returns null when none are found. With a tool name, the loop ends at the
+        /// first matching tool.
         /// </summary>
         public static List<ServiceProvider> GetServiceProvidersForUser(string userName, string serviceTool)
         {
@@ -927,13 +925,15 @@ namespace DSMUtilities
                     // was.
                     if (nodes["ServiceProviders"] != null && nodes["ServiceProviders"].ChildNodes.Count > 0)
                     {
-                        lstSPs = new List<ServiceProvider>();
+                        if (lstSPs == null)
+                            lstSPs = new List<ServiceProvider>();
                         foreach (XmlNode item in nodes["ServiceProviders"].ChildNodes)
                         {
                             ServiceProvider sp = new ServiceProvider();
                             sp.ServiceProviderID = item["ServiceProviderID"].InnerText;
                             sp.ServiceTerritory = item["ServiceTerritory"].InnerText;
-                            lstSPs.Add(sp);
+                            if (!lstSPs.Contains(sp))
+                                lstSPs.Add(sp);
                         }
                     }
                     if (serviceTool != null)
@@ -1419,8 +1419,8 @@ namespace DSMUtilities
                         bool created = false;
                         bool isValidDelete = false;
                         // A newly created DeleteData element always takes the item. An existing
-                        // one takes it only when the loop below sets isValidDelete; otherwise the
-                        // method returns without writing.
+                        // one takes it unless the same delete (type and key values) is already
+                        // queued; then the method returns without writing.
                         if (deleteItems == null)
                         {
                             deleteItems = xml.CreateElement("DeleteData");
@@ -1429,23 +1429,27 @@ namespace DSMUtilities
                         }
                         else
                         {
+                            isValidDelete = true;
                             foreach(XmlNode item in deleteItems.ChildNodes)
                             {                                
-                                if (item["Type"].Value == deleteItem.Type)
+                                if (item["Type"].InnerText == deleteItem.Type)
                                 {
+                                    bool sameKeys = true;
                                     foreach (XmlNode key in item["Keyes"].ChildNodes)
                                     {
                                         foreach(KeyValuePair passedKey in deleteItem.Keyes)
                                         {
-                                            if (key["Name"].Value == passedKey.Name)
+                                            if (key["Name"].InnerText == passedKey.Name)
                                             {
-                                                if (key["Value"].Value != passedKey.Value)
+                                                if (key["Value"].InnerText != passedKey.Value)
                                                 {
-                                                    isValidDelete = true;
+                                                    sameKeys = false;
                                                 }
                                             }
                                         }
                                     }
+                                    if (sameKeys)
+                                        isValidDelete = false;
                                 }
                             }
                         }
@@ -1565,6 +1569,44 @@ namespace DSMUtilities
                 }
             }
             return deleteDataItems;
+        }
+
+        /// <summary>
+        /// Clears one queued delete once it has run: the first DASHBOARD DeleteItem with the same
+        /// type and key values (in the order GetDeleteDataItems read them) is removed.
+        /// </summary>
+        public static void RemoveNodeFromDeleteQueue(DeleteData deleteItem)
+        {
+            XmlDocument xml = new XmlDocument();
+            string fullPath = Path.Combine(GetConfigDirectory(), "FileTransferConfig.xml");
+            if (File.Exists(fullPath))
+            {
+                TextReader tr = new StreamReader(fullPath);
+                xml.InnerXml = Encryption.Decrypt(tr.ReadToEnd());
+                tr.Close();
+
+                foreach (XmlNode node in xml["ServiceTools"].ChildNodes)
+                {
+                    if (node.Attributes["name"].Value.ToUpper() == "DASHBOARD" && node["DeleteData"] != null)
+                    {
+                        foreach (XmlNode item in node["DeleteData"].ChildNodes)
+                        {
+                            XmlNodeList keys = item["Keyes"].ChildNodes;
+                            bool same = item["Type"].InnerText == deleteItem.Type && keys.Count == deleteItem.Keyes.Count;
+                            for (int i = 0; same && i < keys.Count; i++)
+                            {
+                                same = keys[i]["Name"].InnerText == deleteItem.Keyes[i].Name && keys[i]["Value"].InnerText == deleteItem.Keyes[i].Value;
+                            }
+                            if (same)
+                            {
+                                node["DeleteData"].RemoveChild(item);
+                                WriteToFile(fullPath, Encryption.Encrypt(xml.InnerXml));
+                                return;
+                            }
+                        }
+                    }
+                }
+            }
         }
 
         //Writes the encrypted data into file written with Lazy logic (retry) to avoid IO Exception

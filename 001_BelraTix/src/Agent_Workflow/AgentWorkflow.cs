@@ -121,7 +121,7 @@ namespace BelraTix.Agent_Workflow
                     // any new transfer is started.
                     if (DSMTransferUtilities.ServiceToolDownloads != null && DSMTransferUtilities.ServiceToolDownloads.Count > 0)
                     {
-                        ft.ResumeFileDownloads(_serviceTools);
+                        ft.ResumeFileDownloads(_userName, _serviceTools);
                     }
                     else
                     {
@@ -140,7 +140,7 @@ namespace BelraTix.Agent_Workflow
                         ul.SetProgress = new BelraTix.File_Transfer.FileTransfer.SetProgressDelegate(SetProgress.Invoke);
                         if (DSMTransferUtilities.ServiceToolUploads != null && DSMTransferUtilities.ServiceToolUploads.Count > 0)
                         {
-                            ul.ResumeUploads();
+                            ul.ResumeUploads(_userName);
                         }
                         else
                         {

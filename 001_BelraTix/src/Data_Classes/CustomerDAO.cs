@@ -154,7 +154,7 @@ namespace BelraTix.Data_Classes
             // One INSERT...SELECT per provider; a territory that does not match adds no row, so a
             // customer can end up with no links. With no providers only the customer row is
             // inserted.
-            for (int i = 0; i < spCodes.Count; i++)
+            for (int i = 0; spCodes != null && i < spCodes.Count; i++)
             {
                 insert = insert + "INSERT Territory_Customer_XRef (CustomerID, TerritoryID) " +
                                         "SELECT '" + SqlParser.Encode(cust.CustomerID) + "', TerritoryID FROM Territory WHERE ServiceTerritory='" +

@@ -402,9 +402,9 @@ namespace BelraTix.Data_Classes
 				+ (device.DeviceConfigurationWeighingData.e4 == null ?
 				"null" : device.DeviceConfigurationWeighingData.e4.Value.ToString().Replace(
 				System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."))
-				+ ", Class = '"
-				+ SqlParser.Encode(device.DeviceConfigurationWeighingData.Class)
-				+ "'"
+				+ ", Class = "
+				+ (device.DeviceConfigurationWeighingData.Class == null ?
+				"null" : "'" + SqlParser.Encode(device.DeviceConfigurationWeighingData.Class) + "'")
 				+ " where CustomerID = '"
 				+ SqlParser.Encode(device.CustomerID)
 				+ "' and SerialNumber = '"

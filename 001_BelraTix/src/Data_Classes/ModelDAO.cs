@@ -62,7 +62,7 @@ namespace BelraTix.Data_Classes
         private static void DeleteConfigurationData(int configurationID)
         {
             //Deletes the configuration for the given id
-            String queryString = "Delete from Weighing_Configuration where ConfigurationID = " + configurationID + ";";
+            String queryString = "Delete from Configuration_Weighing where ConfigurationID = " + configurationID + ";";
 
             //execute query
             SqlDataAdapter adapter = new SqlDataAdapter(queryString, DSMUtilities.Utilities.ConfigurationData.DSMConnectionString);

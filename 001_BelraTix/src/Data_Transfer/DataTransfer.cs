@@ -50,9 +50,8 @@ using DSMUtilities;
                     // manufacturers
                     DownloadManufacturerData();
 
-                    // _currentCount holds the index of the last record started, not the number
-                    // saved. It is 0 after a single record, so one record is never logged, and a
-                    // table of five records is logged as 4.
+                    // _currentCount holds the number of records handled (saved or queued for
+                    // deletion), so nothing is logged only for an empty table.
                     if (_currentCount > 0)
                     {
                         WriteActivityLog("DSM", "Manufacturers Downloaded : " + _currentCount);
@@ -246,8 +245,6 @@ using DSMUtilities;
             // download each manufacturer record 
             for (int i = 0; (i < numberDownloading) && !BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.TimeoutExpired == false; i++)
             {
-                _currentCount = i;
-
                 BelraTix.DMZServer.Manufacturer man = null;
                 try
                 {
@@ -302,6 +299,7 @@ using DSMUtilities;
                     // update sequence number to track what has been downloaded
                     sequenceNumber = man.SequenceNumber;
                     DataTransferUtilities.SetSequenceNumber(sequenceNumber, "Manufacturer");
+                    _currentCount = i + 1;
                 }
             }
             whirlygigTimer.Dispose();
@@ -355,8 +353,6 @@ using DSMUtilities;
             // download each customer record 
             for (int i = 0; ((i < numberDownloading) && !BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.TimeoutExpired == false); i++)
             {
-                _currentCount = i;
-
                 BelraTix.DMZServer.Customer cust = null;
                 // Per-territory sequence numbers are read again on every pass because the previous
                 // record just advanced them. Without this, the same customer would be requested
@@ -420,6 +416,7 @@ using DSMUtilities;
                     {
                         DataTransferUtilities.SetSequenceNumberTerritory(cust.SequenceNumber, "Customer", data.ServiceProviderID, data.ServiceTerritory);
                     }
+                    _currentCount = i + 1;
                 }
             }
 
@@ -467,8 +464,6 @@ using DSMUtilities;
             // download each model record 
             for (int i = 0; i < numberDownloading && ContinueTransfers() && !saveFailed; )
             {
-                _currentCount = i;
-
                 BelraTix.DMZServer.Model[] models = null;
                 try
                 {
@@ -531,6 +526,7 @@ using DSMUtilities;
                         // Each model in the batch counts toward numberDownloading. For example, a
                         // total of 10 fetched in batches of 4, 4 and 2 takes three calls.
                         i += 1;
+                        _currentCount = i;
                     }
                 }
             }
@@ -584,8 +580,6 @@ using DSMUtilities;
             // download each device record
             for (int i = 0; ((i < numberDownloading) && !BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.TimeoutExpired == false ); i++)
             {
-                _currentCount = i;
-
                 BelraTix.DMZServer.Device dev = null;
                 // Per-territory sequence numbers are read again each pass because the previous
                 // device advanced them. Without this, the same device would be fetched again.
@@ -643,6 +637,7 @@ using DSMUtilities;
                     {
                         DataTransferUtilities.SetSequenceNumberTerritory(dev.SequenceNumber, "Device", data.ServiceProviderID, data.ServiceTerritory);
                     }
+                    _currentCount = i + 1;
                 }
             }
             whirlygigTimer.Dispose();
@@ -978,12 +973,12 @@ using DSMUtilities;
 
                 }
 
-                // The whole local activity log is cleared only after the loop, and only if no
-                // upload error occurred. A break caused by ContinueTransfers without a send error
-                // still clears it, including entries that were never sent.
+                // Only the entries sent (the first `counter` of the list) are cleared after the
+                // loop, and only if no upload error occurred. Entries left unsent by a break are
+                // kept for the next upload.
                 if (!_uploadError)
                 {
-                    DSMInterface.ActivityLog.ClearActivityLog();
+                    DSMInterface.ActivityLog.ClearActivityLog(activitylogsToSend.GetRange(0, counter));
                 }
             }
 

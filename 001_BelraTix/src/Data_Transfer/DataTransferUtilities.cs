@@ -1214,77 +1214,77 @@ namespace BelraTix.Data_Transfer
 			{
 				if (changedModel.ConfigurationWeighings[0].Capacity1 != originalModel.ConfigurationWeighings[0].Capacity1)
 				{
-					message = "Device Capacity1 changed from `" + changedModel.ConfigurationWeighings[0].Capacity1 + "` to `" + originalModel.ConfigurationWeighings[0].Capacity1 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device Capacity1 changed from `" + originalModel.ConfigurationWeighings[0].Capacity1 + "` to `" + changedModel.ConfigurationWeighings[0].Capacity1 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].Capacity2 != originalModel.ConfigurationWeighings[0].Capacity2)
 				{
-					message = "Device Capacity2 changed from `" + changedModel.ConfigurationWeighings[0].Capacity2 + "` to `" + originalModel.ConfigurationWeighings[0].Capacity2 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device Capacity2 changed from `" + originalModel.ConfigurationWeighings[0].Capacity2 + "` to `" + changedModel.ConfigurationWeighings[0].Capacity2 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].Capacity3 != originalModel.ConfigurationWeighings[0].Capacity3)
 				{
-					message = "Device Capacity3 changed from `" + changedModel.ConfigurationWeighings[0].Capacity3 + "` to `" + originalModel.ConfigurationWeighings[0].Capacity3 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device Capacity3 changed from `" + originalModel.ConfigurationWeighings[0].Capacity3 + "` to `" + changedModel.ConfigurationWeighings[0].Capacity3 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].Capacity4 != originalModel.ConfigurationWeighings[0].Capacity4)
 				{
-					message = "Device Capacity4 changed from `" + changedModel.ConfigurationWeighings[0].Capacity4 + "` to `" + originalModel.ConfigurationWeighings[0].Capacity4 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device Capacity4 changed from `" + originalModel.ConfigurationWeighings[0].Capacity4 + "` to `" + changedModel.ConfigurationWeighings[0].Capacity4 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].d1 != originalModel.ConfigurationWeighings[0].d1)
 				{
-					message = "Device d1 changed from `" + changedModel.ConfigurationWeighings[0].d1 + "` to `" + originalModel.ConfigurationWeighings[0].d1 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device d1 changed from `" + originalModel.ConfigurationWeighings[0].d1 + "` to `" + changedModel.ConfigurationWeighings[0].d1 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].d2 != originalModel.ConfigurationWeighings[0].d2)
 				{
-					message = "Device d2 changed from `" + changedModel.ConfigurationWeighings[0].d2 + "` to `" + originalModel.ConfigurationWeighings[0].d2 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device d2 changed from `" + originalModel.ConfigurationWeighings[0].d2 + "` to `" + changedModel.ConfigurationWeighings[0].d2 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].d3 != originalModel.ConfigurationWeighings[0].d3)
 				{
-					message = "Device d3 changed from `" + changedModel.ConfigurationWeighings[0].d3 + "` to `" + originalModel.ConfigurationWeighings[0].d3 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device d3 changed from `" + originalModel.ConfigurationWeighings[0].d3 + "` to `" + changedModel.ConfigurationWeighings[0].d3 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].d4 != originalModel.ConfigurationWeighings[0].d4)
 				{
-					message = "Device d4 changed from `" + changedModel.ConfigurationWeighings[0].d4 + "` to `" + originalModel.ConfigurationWeighings[0].d4 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device d4 changed from `" + originalModel.ConfigurationWeighings[0].d4 + "` to `" + changedModel.ConfigurationWeighings[0].d4 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].e1 != originalModel.ConfigurationWeighings[0].e1)
 				{
-					message = "Device e1 changed from `" + changedModel.ConfigurationWeighings[0].e1 + "` to `" + originalModel.ConfigurationWeighings[0].e1 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device e1 changed from `" + originalModel.ConfigurationWeighings[0].e1 + "` to `" + changedModel.ConfigurationWeighings[0].e1 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].e2 != originalModel.ConfigurationWeighings[0].e2)
 				{
-					message = "Device e2 changed from `" + changedModel.ConfigurationWeighings[0].e2 + "` to `" + originalModel.ConfigurationWeighings[0].e2 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device e2 changed from `" + originalModel.ConfigurationWeighings[0].e2 + "` to `" + changedModel.ConfigurationWeighings[0].e2 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].e3 != originalModel.ConfigurationWeighings[0].e3)
 				{
-					message = "Device e3 changed from `" + changedModel.ConfigurationWeighings[0].e3 + "` to `" + originalModel.ConfigurationWeighings[0].e3 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device e3 changed from `" + originalModel.ConfigurationWeighings[0].e3 + "` to `" + changedModel.ConfigurationWeighings[0].e3 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].e4 != originalModel.ConfigurationWeighings[0].e4)
 				{
-					message = "Device e4 changed from `" + changedModel.ConfigurationWeighings[0].e4 + "` to `" + originalModel.ConfigurationWeighings[0].e4 + "` for Customer " + serverDevice.CustomerID;
+					message = "Device e4 changed from `" + originalModel.ConfigurationWeighings[0].e4 + "` to `" + changedModel.ConfigurationWeighings[0].e4 + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].RangeType != originalModel.ConfigurationWeighings[0].RangeType)
 				{
-					message = "Device RangeType changed from `" + changedModel.ConfigurationWeighings[0].RangeType + "` to `" + originalModel.ConfigurationWeighings[0].RangeType + "` for Customer " + serverDevice.CustomerID;
+					message = "Device RangeType changed from `" + originalModel.ConfigurationWeighings[0].RangeType + "` to `" + changedModel.ConfigurationWeighings[0].RangeType + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].Class != originalModel.ConfigurationWeighings[0].Class)
 				{
-					message = "Device Class changed from `" + changedModel.ConfigurationWeighings[0].Class + "` to `" + originalModel.ConfigurationWeighings[0].Class + "` for Customer " + serverDevice.CustomerID;
+					message = "Device Class changed from `" + originalModel.ConfigurationWeighings[0].Class + "` to `" + changedModel.ConfigurationWeighings[0].Class + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 				if (changedModel.ConfigurationWeighings[0].UnitOfMeasure != originalModel.ConfigurationWeighings[0].UnitOfMeasure)
 				{
-					message = "Device UnitOfMeasure changed from `" + changedModel.ConfigurationWeighings[0].UnitOfMeasure + "` to `" + originalModel.ConfigurationWeighings[0].UnitOfMeasure + "` for Customer " + serverDevice.CustomerID;
+					message = "Device UnitOfMeasure changed from `" + originalModel.ConfigurationWeighings[0].UnitOfMeasure + "` to `" + changedModel.ConfigurationWeighings[0].UnitOfMeasure + "` for Customer " + serverDevice.CustomerID;
 					SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 				}
 			}
@@ -1785,8 +1785,9 @@ namespace BelraTix.Data_Transfer
 	/// <summary>
 	/// Deletes run by type: devices, then models, then customers, then manufacturers. A device is
 	/// keyed by a customer and names a model, and a model names a manufacturer, so records that
-	/// refer to others are removed before the records they refer to. Queue items with any other
-	/// type are ignored.
+	/// refer to others are removed before the records they refer to. Each item is cleared from
+	/// the queue right after it has run, so an interrupted run keeps only what is still to do.
+	/// Queue items with any other type are ignored.
 	/// </summary>
 	internal static void DoDeletes()
 	{
@@ -1814,6 +1815,7 @@ namespace BelraTix.Data_Transfer
 			}
 
 			DeviceDAO.DeleteDevice(customerID, serialNumber);
+			DSMUtilities.Utilities.RemoveNodeFromDeleteQueue(deleteData);
 			deleteData = GetNextDeleteItemByType("Device", deleteItems);
 		}
 
@@ -1825,6 +1827,7 @@ namespace BelraTix.Data_Transfer
 			string modelName = deleteData.Keyes[0].Value;
 
 			ModelDAO.DeleteModel(modelName);
+			DSMUtilities.Utilities.RemoveNodeFromDeleteQueue(deleteData);
 			deleteData = GetNextDeleteItemByType("Model", deleteItems);
 		}
 
@@ -1836,6 +1839,7 @@ namespace BelraTix.Data_Transfer
 			string customerID = deleteData.Keyes[0].Value;
 
 			CustomerDAO.DeleteCustomer(customerID);
+			DSMUtilities.Utilities.RemoveNodeFromDeleteQueue(deleteData);
 			deleteData = GetNextDeleteItemByType("Customer", deleteItems);
 		}
 
@@ -1847,6 +1851,7 @@ namespace BelraTix.Data_Transfer
 			string manufacturerName = deleteData.Keyes[0].Value;
 
 			ManufacturerDAO.DeleteManufacturer(manufacturerName);
+			DSMUtilities.Utilities.RemoveNodeFromDeleteQueue(deleteData);
 			deleteData = GetNextDeleteItemByType("Manufacturer", deleteItems);
 		}
 	}

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using System.Data;
 using BelraTix.DSMServer;
 using static DSMUtilities.Utilities;
+using ServiceProvider = DSMUtilities.Utilities.ServiceProvider;
 
 namespace BelraTix.File_Transfer
 {
@@ -83,7 +84,7 @@ namespace BelraTix.File_Transfer
         /// provider with no row. For example, rows for P1=5 and P2=7 with assigned P2 and P3 give
         /// P1=5, P2=7, P3=0.
         /// </summary>
-        public static SequenceNumberData[] GetFileTransferSequenceNumbers(string serviceTool, List<DSMUtilities.Utilities.ServiceProvider> assignedServiceProviders)
+        public static SequenceNumberData[] GetFileTransferSequenceNumbers(string serviceTool, List<ServiceProvider> assignedServiceProviders)
         {
             List<SequenceNumberData> fileSequenceNumbers = new List<SequenceNumberData>();
             SequenceNumberData[] retValues = null;

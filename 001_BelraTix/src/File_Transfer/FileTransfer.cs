@@ -162,12 +162,15 @@ namespace BelraTix.File_Transfer
         /// The sequence and version tables and the running count are kept when they already exist,
         /// so progress shows as, say, 4/10 instead of restarting at 1.
         /// </summary>
-        public void ResumeFileDownloads(ServiceToolPaths serviceTools)
+        public void ResumeFileDownloads(string userName, ServiceToolPaths serviceTools)
         {
             Agent_Workflow.DSMTransferUtilities.dataFound = true;
             if (Agent_Workflow.DSMTransferUtilities.ExclusiveDL == null)
                 Agent_Workflow.DSMTransferUtilities.ExclusiveDL = new System.Threading.Semaphore(1, 1);
             Agent_Workflow.DSMTransferUtilities.ExclusiveDL.WaitOne();
+            _userName = userName;
+            if (Agent_Workflow.DSMTransferUtilities.dataTransferService == null)
+                Agent_Workflow.DSMTransferUtilities.SetupWebServiceServers();
 
             if (_sequenceNumbers == null) _sequenceNumbers = new FileSequenceNumbers();
             if (_softwareVersionNumbers == null) _softwareVersionNumbers = new Hashtable();
@@ -262,12 +265,15 @@ namespace BelraTix.File_Transfer
         /// <summary>
         /// Sends whatever is left in the upload queue without reading the queue lists again.
         /// </summary>
-        public void ResumeUploads()
+        public void ResumeUploads(string userName)
         {
             Agent_Workflow.DSMTransferUtilities.dataFound = true;
             if (Agent_Workflow.DSMTransferUtilities.ExclusiveDL == null)
                 Agent_Workflow.DSMTransferUtilities.ExclusiveDL = new System.Threading.Semaphore(1, 1);
             Agent_Workflow.DSMTransferUtilities.ExclusiveDL.WaitOne();
+            _userName = userName;
+            if (Agent_Workflow.DSMTransferUtilities.dataTransferService == null)
+                Agent_Workflow.DSMTransferUtilities.SetupWebServiceServers();
 
             
             if (Agent_Workflow.DSMTransferUtilities.ServiceToolUploads != null && Agent_Workflow.DSMTransferUtilities.ServiceToolUploads.Count > 0)
@@ -450,12 +456,13 @@ namespace BelraTix.File_Transfer
             {
                 Agent_Workflow.DSMTransferUtilities.dataFound = false;
                 // The activity log gets only one entry for a file that keeps failing on repeated
-                // tries. The field is static, so this holds across instances and batches.
+                // tries. The field is static, so this holds across instances and batches. The
+                // batch is marked as failed every time.
+                _transferErrors = true;
                 if (_lastFileWithError != _currentFile.fileName)
                 {
                     string errorMessage = "Error: Unable to download file `" + _currentFile.fileName + "`";
                     WriteError(errorMessage, "File Download");
-                    _transferErrors = true;
                     ErrorLog.WriteToErrorLog("Error: Unable to download file `" + _currentFile.fileName + "` : " + e.Error.Message + ": " + e.Error.InnerException + ": " + e.Error.StackTrace);
                     _lastFileWithError = _currentFile.fileName;
                 }
@@ -753,18 +760,19 @@ namespace BelraTix.File_Transfer
         }
 
         /// <summary>
-        /// News rows are keyed by file name alone, so a same-named news file from another tool
-        /// replaces the existing row.
+        /// News rows are keyed by file name and service tool, so a same-named news file from
+        /// another tool keeps its own row.
         /// </summary>
         private void SaveNewsFileData()
         {
-            string query = "select * from NewsFiles where FileName = @FileName;";
+            string query = "select * from NewsFiles where FileName = @FileName and ServiceTool = @ServiceTool;";
             System.Data.SqlClient.SqlDataAdapter sqlda;
             System.Data.DataTable dataTable = null;
             try
             {
                 sqlda = new System.Data.SqlClient.SqlDataAdapter(query, DSMUtilities.Utilities.ConfigurationData.DSMConnectionString);
                 AddParameter(sqlda, "@FileName", _currentFile.fileName);
+                AddParameter(sqlda, "@ServiceTool", _currentFile.serviceTool);
                 dataTable = new System.Data.DataTable();
                 sqlda.Fill(dataTable);
             }
@@ -775,11 +783,12 @@ namespace BelraTix.File_Transfer
             }
             if (dataTable.Rows.Count > 0)
             {
-                query = "delete from NewsFiles where FileName = @FileName;";
+                query = "delete from NewsFiles where FileName = @FileName and ServiceTool = @ServiceTool;";
                 try
                 {
                     sqlda = new System.Data.SqlClient.SqlDataAdapter(query, DSMUtilities.Utilities.ConfigurationData.DSMConnectionString);
                     AddParameter(sqlda, "@FileName", _currentFile.fileName);
+                    AddParameter(sqlda, "@ServiceTool", _currentFile.serviceTool);
                     dataTable = new System.Data.DataTable();
                     sqlda.Fill(dataTable);
                 }

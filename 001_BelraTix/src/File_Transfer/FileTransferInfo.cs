@@ -123,7 +123,9 @@ namespace BelraTix.File_Transfer
                 if (fileInformation.requiredFile)
                     AddRequiredFile(fileInformation);
 
-                lstServiceToolFileInfo.Add(fileInformation);
+                // A required file already placed by AddRequiredFile is not added a second time.
+                if (!lstServiceToolFileInfo.Contains(fileInformation))
+                    lstServiceToolFileInfo.Add(fileInformation);
             }
         }
 

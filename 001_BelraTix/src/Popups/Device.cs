@@ -16,8 +16,9 @@ namespace BelraTix.Popups
     {
         #region Members
         /// <summary>
-        /// True only in edit mode. It makes the serial number read-only and skips the serial,
-        /// customer and duplicate checks on save.
+        /// True only in edit mode. It makes the serial number read-only and the customer fixed
+        /// (the two keys of the device), so the serial, customer and duplicate checks on save are
+        /// skipped.
         /// </summary>
         private bool _update = false;
         /// <summary>
@@ -108,6 +109,7 @@ namespace BelraTix.Popups
             txtSerialNumber.ReadOnly = true;
             txtSerialNumber.TabStop = false;
             ddlBusinessPartnerID.Text = CustomerID;
+            ddlBusinessPartnerID.Enabled = false;
             #region Events Off
             // These handlers are detached while stored values are restored. Otherwise setting the
             // manufacturer or model text would repopulate the dependent lists and reset each
