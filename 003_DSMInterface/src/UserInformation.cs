@@ -24,13 +24,14 @@ namespace DSMInterface
         /// </summary>
         public static UserInformation GetUserInformationFromXML(string userName)
         {
-            if (string.IsNullOrEmpty(userName) || FindUser(LoadUsers(), userName) == null)
+            XmlElement node = string.IsNullOrEmpty(userName) ? null : FindUser(LoadUsers(), userName);
+            if (node == null)
             {
                 return null;
             }
 
             UserInformation user = new UserInformation();
-            user.TechnicianID = FindUser(LoadUsers(), userName).Attributes["technicianID"].Value;
+            user.TechnicianID = node.Attributes["technicianID"].Value;
             bool isDistributor;
             user.IsDistributor = bool.TryParse(Utilities.GetUserAttributeFromDRM(userName, "IsDistributor"), out isDistributor) && isDistributor;
             string activeDirectoryName = Utilities.GetUserAttributeFromDRM(userName, "ActiveDirectoryName");
