@@ -158,6 +158,7 @@ namespace BelraTix
             this.ribPanelDataTransfer.ButtonMoreVisible = false;
             this.ribPanelDataTransfer.Items.Add(this.ribtnToggleConnection);
             this.ribPanelDataTransfer.Items.Add(this.ribtnViewDataChanges);
+            this.ribPanelDataTransfer.Items.Add(this.ribtnHelp);
             this.ribPanelDataTransfer.Tag = null;
             this.ribPanelDataTransfer.Text = "";
             // ribtnToggleConnection

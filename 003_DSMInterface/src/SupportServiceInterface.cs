@@ -66,12 +66,17 @@ namespace DSMInterface
         }
 
         /// <summary>
-        /// True when the DSM web service serves one of the tools. An unreachable service throws WebException, an
-        /// answer that is not SOAP InvalidOperationException and a fault SoapException, as the caller expects.
+        /// True when the user is set up here and the DSM web service serves one of the tools. An unreachable
+        /// service throws WebException, an answer that is not SOAP InvalidOperationException and a fault
+        /// SoapException, as the caller expects.
         /// </summary>
         public bool CheckConnectionStatusForTool(string userName, List<string> serviceTools)
         {
             bool connected = false;
+            if (UserInformation.GetUserInformationFromXML(userName) == null)
+            {
+                return false;
+            }
             foreach (string serviceTool in serviceTools ?? new List<string> { "DSM" })
             {
                 connected |= _service.CheckConnectionStatus(serviceTool);
