@@ -9,6 +9,15 @@ namespace DSM.Tests
     /// <summary>Writes the encrypted user and DRM files the program reads from its config folder.</summary>
     static class TestFiles
     {
+        /// <summary>Loads the texts once, as Program.Main does; a second LoadStrings would fail on the repeated keys.</summary>
+        public static void LoadTexts()
+        {
+            if (BelraTix.TranslationSupport._stringHash.Count == 0)
+            {
+                Assert.True(BelraTix.TranslationSupport.LoadStrings());
+            }
+        }
+
         public static string ConfigPath(string name)
         {
             return Path.Combine(Utilities.GetConfigDirectory(), name);

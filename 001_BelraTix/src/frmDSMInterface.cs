@@ -571,7 +571,11 @@ namespace BelraTix
 
         private void ShowGUIWindow()
         {
-            if (!Visible)
+            if (this.InvokeRequired)
+            {
+                this.Invoke((ParameterlessDelegate)ShowGUIWindow);
+            }
+            else if (!Visible)
             {
                 ToggleGUIWindow();
             }

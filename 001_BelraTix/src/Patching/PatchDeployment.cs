@@ -144,7 +144,7 @@ namespace BelraTix.Patching
             string basePath = Path.GetFullPath(directory);
             // The trailing separator stops a sibling folder such as C:\AppX from matching C:\App.
             // The match ignores case, as Windows paths do.
-            if (!basePath.EndsWith("\\")) basePath += "\\";
+            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) basePath += Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 
