@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using BelraTix;
+using BelraTix.Agent_Workflow;
+using BelraTix.Data_Classes;
+using BelraTix.Data_Transfer;
+using BelraTix.File_Transfer;
+using DSMInterface;
+using DSMUtilities;
+using Xunit;
+using FileInformation = BelraTix.DSMServer.FileInformation;
+using Server = BelraTix.DMZServer;
+
+namespace DSM.Tests
+{
+    /// <summary>
+    /// The agent workflow's transfers against the DSM web-service stand-in and the SQL Server stand-in. Records
+    /// made for a test carry a fresh id, as the stand-ins' data is shared.
+    /// </summary>
+    public class TransferTests : IDisposable
+    {
+        private const string User = "TECH01";
+
+        /// <summary>Leaves the transfer state as the program starts with it: not connected, nothing queued.</summary>
+        public void Dispose()
+        {
+            DSMTransferUtilities.ConnectionLost = true;
+            DSMTransferUtilities.FileRequest = false;
+            DSMTransferUtilities.ServiceToolDownloads = null;
+            DSMTransferUtilities.ServiceToolUploads = null;
+        }
+
+        private static Server.DSMService Service
+        {
+            get { return DSMTransferUtilities.dataTransferService; }
+        }
+
+        /// <summary>
+        /// Signs the seed user in and leaves the transfer state as frmDSMInterface.CheckConnection leaves it
+        /// when it finds the service.
+        /// </summary>
+        private static string Connect()
+        {
+            SignInTests.SignInSeedUser();
+            TestFiles.LoadTexts();
+            // ConfigurationData keeps the first user it reads, and the data download asks it for the user;
+            // in this process other tests' users were first.
+            typeof(Utilities.DSMConfigurationData).GetField("_UserName", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(Utilities.ConfigurationData, "");
+            DSMTransferUtilities.ConnectionLost = false;
+            DSMTransferUtilities.FileRequest = false;
+            DSMTransferUtilities.TimeoutExpired = false;
+            DSMTransferUtilities.ExclusiveDL = new Semaphore(1, 1);
+            DSMTransferUtilities.ServiceToolDownloads = null;
+            DSMTransferUtilities.ServiceToolUploads = null;
+            DSMTransferUtilities.SetupWebServiceServers();
+            return Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
+        }
+
+        private static DataTable Sql(string sql, params object[] nameValues)
+        {
+            SqlDataAdapter da = new SqlDataAdapter(sql, Utilities.ConfigurationData.DSMConnectionString);
+            for (int i = 0; i < nameValues.Length; i += 2)
+            {
+                da.SelectCommand.Parameters.AddWithValue((string)nameValues[i], nameValues[i + 1]);
+            }
+            DataTable dt = new DataTable();
+            da.Fill(dt);
+            return dt;
+        }
+
+        private static Server.ServiceTerritoryData[] North()
+        {
+            return new[] { new Server.ServiceTerritoryData { ServiceProviderID = "SP01", ServiceTerritory = "NORTH" } };
+        }
+
+        private static Server.ConfigurationWeighing Configuration(string name, decimal capacity)
+        {
+            return new Server.ConfigurationWeighing { Configuration = name, Capacity1 = capacity, d1 = 0.01m, e1 = 0.1m, RangeType = "Single", Class = "III", UnitOfMeasure = "kg" };
+        }
+
+        private static Server.Device Device(string id, string configuration)
+        {
+            return new Server.Device
+            {
+                CustomerID = "C" + id, SerialNumber = "SN" + id, ModelName = "Model " + id, Manufacturer = "Maker " + id, ModelType = "Scale",
+                ModelConfigurationWeighingData = new Server.ModelConfigurationWeighingKeyFields { Configuration = configuration, ModelName = "Model " + id, Manufacturer = "Maker " + id }
+            };
+        }
+
+        /// <summary>What another technician sends: a manufacturer, its model, a customer of NORTH and a device of it.</summary>
+        private static void SendServerRecords(string id)
+        {
+            Service.SendManufacturer("OTHER", new Server.Manufacturer { ManufacturerName = "Maker " + id });
+            Service.SendModel("OTHER", new Server.Model
+            {
+                ModelName = "Model " + id, Manufacturer = "Maker " + id, ModelType = "Scale",
+                ConfigurationWeighings = new[] { Configuration("Std", 100), Configuration("Big", 200) }
+            });
+            Service.SendCustomer("OTHER", new Server.Customer { CustomerID = "C" + id, Name = "Customer " + id, ServiceProviders = North() });
+            Service.SendDevice("OTHER", Device(id, "Std"));
+        }
+
+        /// <summary>The stand-in's record of the customer, found through the territory's download order.</summary>
+        private static Server.Customer ServerCustomer(string customerID)
+        {
+            Server.Customer found = null;
+            Server.Customer customer;
+            for (int sequence = 0; (customer = Service.GetCustomerData(new[] { new Server.SequenceNumberData
+                { serviceProviderID = "SP01", serviceTerritory = "NORTH", sequenceNumber = sequence } })) != null; sequence = customer.SequenceNumber)
+            {
+                if (customer.CustomerID == customerID)
+                    found = customer;
+            }
+            return found;
+        }
+
+        private static void ServerDelete(string query)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.UploadString(new Uri(new Uri(Utilities.ConfigurationData.DMZURL), "/Delete?" + query), "");
+            }
+        }
+
+        /// <summary>The data download step of a pass, as AgentWorkflow runs it.</summary>
+        private static List<string> DownloadData()
+        {
+            List<string> log = new List<string>();
+            DataTransfer dt = new DataTransfer();
+            dt.SetStatusMessage = message => { };
+            dt.SetProgress = percent => { };
+            dt.WriteActivityLog = (tool, message) => log.Add(message);
+            dt.GetDataFromServer();
+            return log;
+        }
+
+        [Fact]
+        public void AnAgentPassDownloadsFilesNewsAndServerDataAndUploadsALocalEdit()
+        {
+            string id = Connect();
+            SendServerRecords(id);
+
+            // A customer this machine already holds (saved as a download saves it) and then edits in the dialog.
+            Server.Customer held = new Server.Customer { CustomerID = "E" + id, Name = "Held " + id, ServiceProviders = North() };
+            Service.SendCustomer("OTHER", held);
+            DataTransferUtilities.Transform(held).AddUpdate();
+            DSMInterface.Customer edited = ARM.GetCustomerByID("E" + id);
+            edited.Name = "Edited " + id;
+            CustomerDAO.Update(edited);
+
+            // MiraCal's files count as not downloaded yet.
+            string stmPath = Utilities.ConfigurationData.STMPath;
+            string procedure = Path.Combine(stmPath, "MiraCal", "Procedures", "CalibrationProcedure.txt");
+            string news = Path.Combine(stmPath, "MiraCal", "News", "MiraCal52.htm");
+            File.Delete(procedure);
+            File.Delete(news);
+            Sql("delete from DataUpdateTracking where DataType = 'File' and ServiceTool = 'MiraCal';");
+            Sql("delete from File_Download_Data where ServiceTool = 'MiraCal' and FileName in ('CalibrationProcedure.txt', 'MiraCal52.htm');");
+            Sql("delete from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';");
+
+            // As frmDSMInterface.StartAgentWorkflowThread starts it, with MiraCal installed (its launch path
+            // comes from the registry in the program).
+            ServiceToolPaths tools = ServiceToolPaths.Get(User);
+            tools.GetSTPByName("MiraCal").LaunchPath = Path.Combine(stmPath, "MiraCal", "MiraCal.exe");
+            AgentWorkflow agent = new AgentWorkflow(User, tools.GetInstalledServiceTools());
+            bool newsShown = false, filesShown = false;
+            List<string> log = new List<string>();
+            string dataDownloaded = TranslationSupport.getText("STATUS_LBL_DATADOWNLOADCOMPLETE");
+            agent.DRMUpdateDetected += () => { };
+            agent.SetProgress += percent => { };
+            // The pass ends with the data download; the user then disconnects, which ends the workflow.
+            agent.SetStatusMessage += message => { if (message == dataDownloaded) DSMTransferUtilities.ConnectionLost = true; };
+            agent.NewsFilesDownloaded += () => newsShown = true;
+            agent.FilesDownloaded += () => filesShown = true;
+            agent.WriteActivityLog += (tool, message) => log.Add(message);
+            Thread thread = new Thread(agent.StartAgentWorkflow);
+            thread.IsBackground = true;
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the pass did not end");
+
+            // The file and the news item, on disk under STMPath/<tool>/<path> and in the database.
+            string shared = Utilities.ConfigurationData.FileShareSite + "/MiraCal/Procedures/CalibrationProcedure.txt";
+            using (WebClient client = new WebClient())
+            {
+                Assert.Equal(client.DownloadString(shared), File.ReadAllText(procedure));
+            }
+            Assert.True(File.Exists(news));
+            Assert.Equal(1, Sql("select * from File_Download_Data where ServiceTool = 'MiraCal' and FileName = 'CalibrationProcedure.txt';").Rows.Count);
+            Assert.Equal("MiraCal 5.2 is available", Sql("select Headline from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';").Rows[0][0]);
+            Assert.True(newsShown && filesShown);
+
+            // The server's data.
+            Assert.Contains("Maker " + id, ARM.GetManufacturerList(""));
+            Assert.Equal("Maker " + id, ARM.GetModel("Model " + id).Manufacturer);
+            Assert.Equal("Customer " + id, ARM.GetCustomerByID("C" + id).Name);
+            Assert.Equal("Model " + id, ARM.GetDevice("C" + id, "SN" + id).ModelName);
+            Assert.Contains(log, message => message.StartsWith("Devices Downloaded : "));
+
+            // The local edit reached the stand-in and is no longer pending.
+            Assert.Equal("Edited " + id, ServerCustomer("E" + id).Name);
+            Assert.False(ARM.GetCustomerByID("E" + id).DataHasChanged);
+        }
+
+        [Fact]
+        public void ServerChangesAndDeletesAreDownloadedWithTheirHistoryCountedAndEachDeleteRunOnce()
+        {
+            string id = Connect();
+            SendServerRecords(id);
+            Service.SendCustomer("OTHER", new Server.Customer { CustomerID = "X" + id, Name = "Leaving " + id, ServiceProviders = North() });
+            DownloadData();
+            Assert.NotNull(ARM.GetDevice("C" + id, "SN" + id));
+            Assert.NotNull(ARM.GetCustomerByID("X" + id));
+
+            // The device moves to the model's bigger configuration and a customer is deleted on the server.
+            Service.SendDevice("OTHER", Device(id, "Big"));
+            ServerDelete("type=Customer&CustomerID=X" + id);
+            int devices = Service.GetNumberOfDevices(DataTransferUtilities.GetDataDownloadSequenceNumbers("Device", Utilities.GetServiceProvidersForUser(User)));
+            List<string> log = DownloadData();
+
+            Assert.Contains("Devices Downloaded : " + devices, log);
+            List<string> history = Sql("select Message from DataChangeHistory where DataType = 'Device' and KeyFieldValue = @Serial;", "@Serial", "SN" + id)
+                .Rows.Cast<DataRow>().Select(row => row[0].ToString()).ToList();
+            Assert.Contains(history, message => message.StartsWith("Device Configuration changed from `Std` to `Big`"));
+            Assert.Contains(history, message => System.Text.RegularExpressions.Regex.IsMatch(message, "^Device Capacity1 changed from `100(\\.0*)?` to `200(\\.0*)?`"));
+            Assert.Null(ARM.GetCustomerByID("X" + id));
+            Assert.False(Utilities.DataToDeleteExists());
+
+            // A second, different delete is queued and run too.
+            ServerDelete("type=Device&CustomerID=C" + id + "&SerialNumber=SN" + id);
+            DownloadData();
+            Assert.Null(ARM.GetDevice("C" + id, "SN" + id));
+            Assert.False(Utilities.DataToDeleteExists());
+
+            // A delete queued by a pass cut short stays queued through the next file pass's out-of-sequence
+            // update and is run by the next data download.
+            DataTransferUtilities.AddToDeleteQueue(new Server.Customer { CustomerID = "C" + id });
+            Utilities.UpdateOutOfSequenceFiles(new List<int>());
+            Assert.True(Utilities.DataToDeleteExists());
+            DataTransferUtilities.DoDeletes();
+            Assert.Null(ARM.GetCustomerByID("C" + id));
+            Assert.False(Utilities.DataToDeleteExists());
+        }
+
+        [Fact]
+        public void AnActivityLogUploadBrokenOffByAFileRequestKeepsTheUnsentEntries()
+        {
+            string id = Connect();
+            string uploading = TranslationSupport.getText("STATUS_LBL_DATAUPLOADACTIVITY");
+            DataTransfer dt = new DataTransfer();
+            dt.SetProgress = percent => { };
+            dt.SetStatusMessage = message => { };
+            dt.UploadDataToServer(User);
+
+            for (int i = 0; i < 40; i++)
+            {
+                ARM.WriteActivity("DSM", "Entry " + id + " " + i, "Test", false);
+            }
+            // A DownloadFile request arrives while the log is being sent (the progress timer reports it).
+            dt = new DataTransfer();
+            dt.SetProgress = percent => { };
+            dt.SetStatusMessage = message => { if (message.StartsWith(uploading)) DSMTransferUtilities.FileRequest = true; };
+            dt.UploadDataToServer(User);
+            DSMTransferUtilities.FileRequest = false;
+
+            int kept = Sql("select ActivityLogID from ActivityLog where Message like @Entry;", "@Entry", "Entry " + id + " %").Rows.Count;
+            Sql("delete from ActivityLog where Message like @Entry;", "@Entry", "Entry " + id + " %");
+            Assert.InRange(kept, 1, 39);
+        }
+
+        [Fact]
+        public void ServiceProvidersOfAllToolsAreGatheredEachOnce()
+        {
+            string tools = "";
+            foreach (string[] tool in new[] { new[] { "MiraCal", "SP01", "NORTH" }, new[] { "InSite", "SP02", "SOUTH" }, new[] { "Lars II", "SP01", "NORTH" } })
+            {
+                tools += "<Application Name=\"" + tool[0] + "\"><ConfigurationSettings><AuthenticationPeriod>30</AuthenticationPeriod><ServiceProviders>" +
+                    "<ServiceProvider><ServiceProviderID>" + tool[1] + "</ServiceProviderID><ServiceTerritory>" + tool[2] + "</ServiceTerritory></ServiceProvider>" +
+                    "</ServiceProviders></ConfigurationSettings></Application>";
+            }
+            TestFiles.WriteEncrypted("TECHSP.xml", "<DRM><UserDetails /><ApplicationSettings>" + tools + "</ApplicationSettings></DRM>");
+
+            Assert.Equal(new[] { "SP01/NORTH", "SP02/SOUTH" },
+                Utilities.GetServiceProvidersForUser("TechSP").Select(sp => sp.ServiceProviderID + "/" + sp.ServiceTerritory));
+        }
+
+        [Fact]
+        public void NewsOfTwoToolsWithOneFileNameKeepTheirRowsAndARequiredFileIsQueuedOnce()
+        {
+            Connect();
+            string name = "News" + Guid.NewGuid().ToString("N") + ".htm";
+            DSMTransferUtilities.ServiceToolDownloads = new FileTransferInfo();
+            int sequence = -1;
+            foreach (string tool in new[] { "TestToolA", "TestToolB" })
+            {
+                // Records whose data is saved without a transfer, as the server marks them.
+                DSMTransferUtilities.ServiceToolDownloads.AddFileInformation(new FileInformation
+                {
+                    serviceTool = tool, fileName = name, relativePath = "News", sequenceNumber = sequence--, softwareVersionNumber = "",
+                    isNews = true, headline = "Headline of " + tool, expirationDate = DateTime.Now.AddDays(30), requiredFile = true
+                });
+            }
+            Assert.Equal(2, DSMTransferUtilities.ServiceToolDownloads.Count);
+
+            FileTransfer ft = new FileTransfer();
+            bool newsShown = false;
+            ft.SetStatusMessage = message => { };
+            ft.SetProgress = percent => { };
+            ft.NewsFilesDownloaded = () => newsShown = true;
+            ft.FilesDownloaded = () => { };
+            ft.ResumeFileDownloads(User, null);
+
+            DataTable rows = Sql("select ServiceTool from NewsFiles where FileName = @Name order by ServiceTool;", "@Name", name);
+            Sql("delete from NewsFiles where FileName = @Name;", "@Name", name);
+            Sql("delete from File_Download_Data where FileName = @Name;", "@Name", name);
+            Assert.Equal(new[] { "TestToolA", "TestToolB" }, rows.Rows.Cast<DataRow>().Select(row => row[0].ToString()));
+            Assert.True(newsShown);
+        }
+
+        [Fact]
+        public void ARequestedFileThatFailsAgainStillEndsTheDownloadWithErrors()
+        {
+            Connect();
+            string name = "Missing" + Guid.NewGuid().ToString("N") + ".txt";
+            string local = Path.Combine(Path.Combine(Utilities.ConfigurationData.STMPath, "Requested"), name);
+            string finished = null;
+            for (int attempt = 0; attempt < 2; attempt++)
+            {
+                // As frmDSMInterface.DownloadSpecificFile queues a DownloadFile request, and the agent resumes it.
+                FileInformation file = new FileInformation();
+                file.serviceTool = "MiraCal";
+                file.fileName = name;
+                file.localPath = local;
+                file.fullServerPath = Utilities.ConfigurationData.FileShareSite + "/MiraCal/" + name;
+                file.onDemand = true;
+                file.downloadFile = true;
+                DSMTransferUtilities.DownloadSpecificFile(file);
+
+                FileTransfer ft = new FileTransfer();
+                ft.SetStatusMessage = message => finished = message;
+                ft.SetProgress = percent => { };
+                ft.NewsFilesDownloaded = () => { };
+                ft.FilesDownloaded = () => { };
+                ft.ResumeFileDownloads(User, null);
+                Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the download did not finish");
+                DSMTransferUtilities.ExclusiveDL.Release();
+
+                Assert.Equal(TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR"), finished);
+                Assert.False(DSMTransferUtilities.FileRequest);
+            }
+            File.Delete(local);
+        }
+    }
+}
