@@ -66,6 +66,7 @@ namespace DSM.Tests
             TestFiles.LoadTexts();
             File.Delete(TestFiles.ConfigPath("DSMUsers.xml"));
             Assert.True(new SupportServiceInterface().SetupSynerexUser("TECH01", "jtech", "tech01pass"));
+            TestFiles.ForgetCachedUser();
             MessageQueue request = Queue(Utilities.ConfigurationData.requestQueue);
             MessageQueue response = Queue(Utilities.ConfigurationData.responseQueue);
             response.Purge();

@@ -18,6 +18,16 @@ namespace DSM.Tests
             }
         }
 
+        /// <summary>
+        /// ConfigurationData keeps the first user it reads for the whole process; a program started now
+        /// would read the user written since, as this makes it do.
+        /// </summary>
+        public static void ForgetCachedUser()
+        {
+            typeof(Utilities.DSMConfigurationData).GetField("_UserName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Utilities.ConfigurationData, "");
+        }
+
         public static string ConfigPath(string name)
         {
             return Path.Combine(Utilities.GetConfigDirectory(), name);

@@ -50,10 +50,7 @@ namespace DSM.Tests
         {
             SignInTests.SignInSeedUser();
             TestFiles.LoadTexts();
-            // ConfigurationData keeps the first user it reads, and the data download asks it for the user;
-            // in this process other tests' users were first.
-            typeof(Utilities.DSMConfigurationData).GetField("_UserName", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(Utilities.ConfigurationData, "");
+            TestFiles.ForgetCachedUser();
             DSMTransferUtilities.ConnectionLost = false;
             DSMTransferUtilities.FileRequest = false;
             DSMTransferUtilities.TimeoutExpired = false;
