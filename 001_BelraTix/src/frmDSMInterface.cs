@@ -823,6 +823,12 @@ namespace BelraTix
 
         private void RefreshFileView()
         {
+            // The agent calls this from its own thread, and the file viewer may have no handle yet.
+            if (this.InvokeRequired)
+            {
+                this.Invoke((ParameterlessDelegate)RefreshFileView);
+                return;
+            }
             if (fileViewer._serviceTools == null)
             {
                 fileViewer.SetupFileViewer(_serviceTools.GetInstalledServiceTools());
@@ -862,6 +868,12 @@ namespace BelraTix
 
         private void SetConnectionStatus(bool connected)
         {
+            // The connection check runs on its own thread; the icons are changed on the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke((BoolParameterDelegate)SetConnectionStatus, connected);
+                return;
+            }
 
             if (connected)
             {
