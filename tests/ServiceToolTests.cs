@@ -69,7 +69,9 @@ namespace DSM.Tests
             TestFiles.ForgetCachedUser();
             MessageQueue request = Queue(Utilities.ConfigurationData.requestQueue);
             MessageQueue response = Queue(Utilities.ConfigurationData.responseQueue);
-            response.Purge();
+            while (TryReceive(response) != null)
+            {
+            }
 
             // This test process runs the program; the copy already running is seen by its name, DSM.
             string running = Path.Combine(Path.GetTempPath(), "dsm-running-" + Guid.NewGuid().ToString("N"));
