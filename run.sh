@@ -9,4 +9,4 @@ dotnet build 001_BelraTix/BelraTix.csproj -nologo -v q 2>&1 | grep -E " error |B
 services_up
 trap services_down EXIT
 cd 001_BelraTix/bin/Debug/net48
-if [ -n "${DISPLAY:-}" ]; then "$DSM_LAUNCHER" DSM.exe; else xvfb-run -a -s "-screen 0 1280x1024x24" "$DSM_LAUNCHER" DSM.exe; fi
+if [ -n "${DISPLAY:-}" ]; then "$DSM_LAUNCHER" DSM.exe; else xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" "$DSM_LAUNCHER" DSM.exe; fi

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BelraTix;
+using BelraTix.Agent_Workflow;
 using BelraTix.Patching;
 using BelraTix.Utility;
 using DSMInterface;
@@ -116,6 +117,9 @@ namespace DSM.Tests
             {
                 first.Kill();
                 gui.StartStopConnection(false);
+                // A download still running would report to the closed window; it reports through this thread.
+                WaitFor(() => DSMTransferUtilities.ExclusiveDL.WaitOne(0), 60);
+                DSMTransferUtilities.ExclusiveDL.Release();
                 tray.Close();
             }
         }

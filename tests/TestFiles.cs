@@ -1,11 +1,27 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DSMUtilities;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("DSM.Tests.ProgramTestsLast", "DSM.Tests")]
 
 namespace DSM.Tests
 {
+    /// <summary>
+    /// Runs the test classes with ServiceToolTests last: the agent thread of the program it starts ends only
+    /// when it next wakes and sees ConnectionLost, and a later test that connects would wake it again.
+    /// </summary>
+    public class ProgramTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith(".ServiceToolTests")).ThenBy(c => c.DisplayName);
+        }
+    }
+
     /// <summary>Writes the encrypted user and DRM files the program reads from its config folder.</summary>
     static class TestFiles
     {

@@ -10,7 +10,8 @@ trap services_down EXIT
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 out=$PWD/tests/test-output.txt
 cd tests/bin/Debug/net48
-setsid xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" DSM.Tests.dll -noappdomain "$@" > "$out" 2>&1 &
+# -noreset: Mono closes its first X connection at once, and an X server resetting then can refuse the next.
+setsid xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" mono "$runner" DSM.Tests.dll -noappdomain "$@" > "$out" 2>&1 &
 pid=$!
 # The program's MSMQ (RabbitMQ) connections keep the runner's process alive once the run has ended,
 # so it is stopped when its summary is out.
