@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using BelraTix.Data_Classes;
 using DSMInterface;
+using DSMInterface.Utility;
 using DSMUtilities;
 using Xunit;
 
@@ -17,18 +17,6 @@ namespace DSM.Tests
         internal static string NewKey()
         {
             return Guid.NewGuid().ToString("N").Substring(0, 12).ToUpper();
-        }
-
-        internal static DataTable Sql(string sql, params object[] parameters)
-        {
-            SqlDataAdapter da = new SqlDataAdapter(sql, Utilities.ConfigurationData.DSMConnectionString);
-            for (int i = 0; i < parameters.Length; i += 2)
-            {
-                da.SelectCommand.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
-            }
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            return dt;
         }
 
         /// <summary>The signed-in user (DSMUsers.xml) with a DRM that gives the providers as id, territory pairs.</summary>
@@ -74,7 +62,7 @@ namespace DSM.Tests
         public void CustomerAddedAndEditedIsListedAsChangedUntilItsFlagIsCleared()
         {
             string key = NewKey();
-            Sql("insert into Territory(ServiceProviderID, ServiceTerritory) values(@sp, @t);", "@sp", "SP" + key, "@t", "T" + key);
+            DataAccessUtilities.Fill("insert into Territory(ServiceProviderID, ServiceTerritory) values(@sp, @t);", "@sp", "SP" + key, "@t", "T" + key);
             WriteUserWithProviders("SP" + key, "T" + key);
 
             CustomerDAO.Add(new Customer { CustomerID = "C" + key, Name = "O'Neil Labs", City = "Basel" });
@@ -213,14 +201,14 @@ namespace DSM.Tests
         {
             string key = NewKey();
             AddModel(key);
-            int configurationID = Convert.ToInt32(Sql("select ConfigurationID from Configuration_Weighing where ModelName = @m;",
+            int configurationID = Convert.ToInt32(DataAccessUtilities.Fill("select ConfigurationID from Configuration_Weighing where ModelName = @m;",
                 "@m", "Model" + key).Rows[0][0]);
 
             ModelDAO.DeleteModel("Model" + key);
 
             Assert.Null(ARM.GetModel("Model" + key));
             Assert.Null(DeviceDAO.GetConfigurations("Model" + key));
-            Assert.Equal(0, Sql("select ConfigurationID from Sensitivity where ConfigurationID = @id;", "@id", configurationID).Rows.Count);
+            Assert.Equal(0, DataAccessUtilities.Fill("select ConfigurationID from Sensitivity where ConfigurationID = @id;", "@id", configurationID).Rows.Count);
         }
     }
 }

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using BelraTix;
 using BelraTix.Data_Classes;
 using DSMInterface;
+using DSMInterface.Utility;
 using DSMUtilities;
 using Xunit;
 using static DSM.Tests.DataTests;
@@ -69,9 +70,9 @@ namespace DSM.Tests
             File.WriteAllText(path, "#!/bin/sh\nexit 0\n");
             System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
             string insert = "insert into NewsFiles(FileName, ServiceTool, FilePath, ExpirationDate, Headline, HasBeenRead) values(@f, @t, 'news', @d, @h, 0);";
-            Sql(insert, "@f", file, "@t", tool, "@d", DateTime.Now.AddDays(5), "@h", "Fresh " + key);
-            Sql(insert, "@f", "old" + key, "@t", tool, "@d", DateTime.Now.AddDays(-1), "@h", "Expired " + key);
-            Sql(insert, "@f", "other" + key, "@t", "Other" + key, "@d", DateTime.Now.AddDays(5), "@h", "Other " + key);
+            DataAccessUtilities.Fill(insert, "@f", file, "@t", tool, "@d", DateTime.Now.AddDays(5), "@h", "Fresh " + key);
+            DataAccessUtilities.Fill(insert, "@f", "old" + key, "@t", tool, "@d", DateTime.Now.AddDays(-1), "@h", "Expired " + key);
+            DataAccessUtilities.Fill(insert, "@f", "other" + key, "@t", "Other" + key, "@d", DateTime.Now.AddDays(5), "@h", "Other " + key);
             int minimized = 0;
             NewsViewer viewer = new NewsViewer();
             viewer.MinimizeWindow = () => minimized++;
@@ -125,10 +126,10 @@ namespace DSM.Tests
             string insert = "insert into DataChangeHistory(DataType, Message, TimeStamp, KeyFieldValue) values(@type, @m, @ts, @k);";
             foreach (int hours in new[] { -10 * 24, -6 * 24 + 1, -5 * 24 + 12, -4 * 24 + 23, -3 * 24 + 1, 1 })
             {
-                Sql(insert, "@type", "Device", "@m", "Change at " + hours, "@ts", today.AddHours(hours), "@k", "SN" + key);
+                DataAccessUtilities.Fill(insert, "@type", "Device", "@m", "Change at " + hours, "@ts", today.AddHours(hours), "@k", "SN" + key);
             }
-            Sql(insert, "@type", "Customer", "@m", "Customer change", "@ts", today.AddDays(-5), "@k", "SN" + key);
-            Sql(insert, "@type", "Device", "@m", "Other device", "@ts", today.AddDays(-5), "@k", "XSN" + key);
+            DataAccessUtilities.Fill(insert, "@type", "Customer", "@m", "Customer change", "@ts", today.AddDays(-5), "@k", "SN" + key);
+            DataAccessUtilities.Fill(insert, "@type", "Device", "@m", "Other device", "@ts", today.AddDays(-5), "@k", "XSN" + key);
 
             DataChangeView view = new DataChangeView();
             using (Host(view))
@@ -198,7 +199,7 @@ namespace DSM.Tests
             Find<TextBox>(dialog, "txtDescription").Text = "Edited " + key;
             Find<Button>(dialog, "btnOK").PerformClick();
 
-            DataTable rows = Sql("select CustomerID, Description from Device where SerialNumber = @s;", "@s", "SN" + key);
+            DataTable rows = DataAccessUtilities.Fill("select CustomerID, Description from Device where SerialNumber = @s;", "@s", "SN" + key);
             Assert.Equal("C" + key, Assert.Single(rows.Rows.Cast<DataRow>())["CustomerID"]);
             Assert.Equal("Edited " + key, rows.Rows[0]["Description"]);
         }

@@ -10,6 +10,7 @@ using BelraTix.Agent_Workflow;
 using BelraTix.Patching;
 using BelraTix.Utility;
 using DSMInterface;
+using DSMInterface.Utility;
 using DSMUtilities;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
@@ -170,15 +171,8 @@ namespace DSM.Tests
                 byte[] content = System.Text.Encoding.ASCII.GetBytes("patched");
                 zip.Write(content, 0, content.Length);
             }
-            using (var connection = new System.Data.SqlClient.SqlConnection(Utilities.ConfigurationData.DSMConnectionString))
-            {
-                connection.Open();
-                var insert = new System.Data.SqlClient.SqlCommand("insert into File_Download_Data (SequenceNumber, ServiceTool, FileName, FilePath, IsPatchFile, ExecutionScript, Deployed, AutoApply) " +
-                    "values (@seq, @tool, 'patch.zip', 'Patches', 1, '', 0, 1)", connection);
-                insert.Parameters.AddWithValue("@seq", new Random().Next(100000, 900000));
-                insert.Parameters.AddWithValue("@tool", tool);
-                insert.ExecuteNonQuery();
-            }
+            DataAccessUtilities.Fill("insert into File_Download_Data (SequenceNumber, ServiceTool, FileName, FilePath, IsPatchFile, ExecutionScript, Deployed, AutoApply) " +
+                "values (@seq, @tool, 'patch.zip', 'Patches', 1, '', 0, 1)", "@seq", new Random().Next(100000, 900000), "@tool", tool);
             string installed = Path.Combine(Path.GetTempPath(), "dsm-installed-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(installed);
 

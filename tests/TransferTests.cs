@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -13,6 +12,7 @@ using BelraTix.Data_Classes;
 using BelraTix.Data_Transfer;
 using BelraTix.File_Transfer;
 using DSMInterface;
+using DSMInterface.Utility;
 using DSMUtilities;
 using Xunit;
 using FileInformation = BelraTix.DSMServer.FileInformation;
@@ -59,18 +59,6 @@ namespace DSM.Tests
             DSMTransferUtilities.ServiceToolUploads = null;
             DSMTransferUtilities.SetupWebServiceServers();
             return Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
-        }
-
-        private static DataTable Sql(string sql, params object[] nameValues)
-        {
-            SqlDataAdapter da = new SqlDataAdapter(sql, Utilities.ConfigurationData.DSMConnectionString);
-            for (int i = 0; i < nameValues.Length; i += 2)
-            {
-                da.SelectCommand.Parameters.AddWithValue((string)nameValues[i], nameValues[i + 1]);
-            }
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            return dt;
         }
 
         private static Server.ServiceTerritoryData[] North()
@@ -159,9 +147,9 @@ namespace DSM.Tests
             string news = Path.Combine(stmPath, "MiraCal", "News", "MiraCal52.htm");
             File.Delete(procedure);
             File.Delete(news);
-            Sql("delete from DataUpdateTracking where DataType = 'File' and ServiceTool = 'MiraCal';");
-            Sql("delete from File_Download_Data where ServiceTool = 'MiraCal' and FileName in ('CalibrationProcedure.txt', 'MiraCal52.htm');");
-            Sql("delete from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';");
+            DataAccessUtilities.Fill("delete from DataUpdateTracking where DataType = 'File' and ServiceTool = 'MiraCal';");
+            DataAccessUtilities.Fill("delete from File_Download_Data where ServiceTool = 'MiraCal' and FileName in ('CalibrationProcedure.txt', 'MiraCal52.htm');");
+            DataAccessUtilities.Fill("delete from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';");
 
             // As frmDSMInterface.StartAgentWorkflowThread starts it, with MiraCal installed (its launch path
             // comes from the registry in the program).
@@ -190,8 +178,8 @@ namespace DSM.Tests
                 Assert.Equal(client.DownloadString(shared), File.ReadAllText(procedure));
             }
             Assert.True(File.Exists(news));
-            Assert.Equal(1, Sql("select * from File_Download_Data where ServiceTool = 'MiraCal' and FileName = 'CalibrationProcedure.txt';").Rows.Count);
-            Assert.Equal("MiraCal 5.2 is available", Sql("select Headline from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';").Rows[0][0]);
+            Assert.Equal(1, DataAccessUtilities.Fill("select * from File_Download_Data where ServiceTool = 'MiraCal' and FileName = 'CalibrationProcedure.txt';").Rows.Count);
+            Assert.Equal("MiraCal 5.2 is available", DataAccessUtilities.Fill("select Headline from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';").Rows[0][0]);
             Assert.True(newsShown && filesShown);
 
             // The server's data.
@@ -223,7 +211,7 @@ namespace DSM.Tests
             List<string> log = DownloadData();
 
             Assert.Contains("Devices Downloaded : " + devices, log);
-            List<string> history = Sql("select Message from DataChangeHistory where DataType = 'Device' and KeyFieldValue = @Serial;", "@Serial", "SN" + id)
+            List<string> history = DataAccessUtilities.Fill("select Message from DataChangeHistory where DataType = 'Device' and KeyFieldValue = @Serial;", "@Serial", "SN" + id)
                 .Rows.Cast<DataRow>().Select(row => row[0].ToString()).ToList();
             Assert.Contains(history, message => message.StartsWith("Device Configuration changed from `Std` to `Big`"));
             Assert.Contains(history, message => System.Text.RegularExpressions.Regex.IsMatch(message, "^Device Capacity1 changed from `100(\\.0*)?` to `200(\\.0*)?`"));
@@ -267,8 +255,8 @@ namespace DSM.Tests
             dt.UploadDataToServer(User);
             DSMTransferUtilities.FileRequest = false;
 
-            int kept = Sql("select ActivityLogID from ActivityLog where Message like @Entry;", "@Entry", "Entry " + id + " %").Rows.Count;
-            Sql("delete from ActivityLog where Message like @Entry;", "@Entry", "Entry " + id + " %");
+            int kept = DataAccessUtilities.Fill("select ActivityLogID from ActivityLog where Message like @Entry;", "@Entry", "Entry " + id + " %").Rows.Count;
+            DataAccessUtilities.Fill("delete from ActivityLog where Message like @Entry;", "@Entry", "Entry " + id + " %");
             Assert.InRange(kept, 1, 39);
         }
 
@@ -314,9 +302,9 @@ namespace DSM.Tests
             ft.FilesDownloaded = () => { };
             ft.ResumeFileDownloads(User, null);
 
-            DataTable rows = Sql("select ServiceTool from NewsFiles where FileName = @Name order by ServiceTool;", "@Name", name);
-            Sql("delete from NewsFiles where FileName = @Name;", "@Name", name);
-            Sql("delete from File_Download_Data where FileName = @Name;", "@Name", name);
+            DataTable rows = DataAccessUtilities.Fill("select ServiceTool from NewsFiles where FileName = @Name order by ServiceTool;", "@Name", name);
+            DataAccessUtilities.Fill("delete from NewsFiles where FileName = @Name;", "@Name", name);
+            DataAccessUtilities.Fill("delete from File_Download_Data where FileName = @Name;", "@Name", name);
             Assert.Equal(new[] { "TestToolA", "TestToolB" }, rows.Rows.Cast<DataRow>().Select(row => row[0].ToString()));
             Assert.True(newsShown);
         }
