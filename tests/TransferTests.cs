@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
+using System.Xml;
 using BelraTix;
 using BelraTix.Agent_Workflow;
 using BelraTix.Data_Classes;
@@ -75,7 +76,7 @@ namespace DSM.Tests
         {
             return new Server.Device
             {
-                CustomerID = "C" + id, SerialNumber = "SN" + id, ModelName = "Model " + id, Manufacturer = "Maker " + id, ModelType = "Scale",
+                CustomerID = "C" + id, SerialNumber = "SN" + id, ModelName = "Model " + id, Manufacturer = "Maker " + id, ModelType = "Weighing",
                 ModelConfigurationWeighingData = new Server.ModelConfigurationWeighingKeyFields { Configuration = configuration, ModelName = "Model " + id, Manufacturer = "Maker " + id }
             };
         }
@@ -86,7 +87,7 @@ namespace DSM.Tests
             Service.SendManufacturer("OTHER", new Server.Manufacturer { ManufacturerName = "Maker " + id });
             Service.SendModel("OTHER", new Server.Model
             {
-                ModelName = "Model " + id, Manufacturer = "Maker " + id, ModelType = "Scale",
+                ModelName = "Model " + id, Manufacturer = "Maker " + id, ModelType = "Weighing",
                 ConfigurationWeighings = new[] { Configuration("Std", 100), Configuration("Big", 200) }
             });
             Service.SendCustomer("OTHER", new Server.Customer { CustomerID = "C" + id, Name = "Customer " + id, ServiceProviders = North() });
@@ -187,11 +188,65 @@ namespace DSM.Tests
             Assert.Equal("Maker " + id, ARM.GetModel("Model " + id).Manufacturer);
             Assert.Equal("Customer " + id, ARM.GetCustomerByID("C" + id).Name);
             Assert.Equal("Model " + id, ARM.GetDevice("C" + id, "SN" + id).ModelName);
+            Assert.Contains(DeviceDAO.GetDeviceData(), device => device.SerialNumber == "SN" + id && device.ModelType == "Weighing");
             Assert.Contains(log, message => message.StartsWith("Devices Downloaded : "));
 
             // The local edit reached the stand-in and is no longer pending.
             Assert.Equal("Edited " + id, ServerCustomer("E" + id).Name);
             Assert.False(ARM.GetCustomerByID("E" + id).DataHasChanged);
+        }
+
+        [Fact]
+        public void AFileQueuedByAToolIsUploadedAndTheNextPassDownloadsItBack()
+        {
+            string id = Connect();
+            string name = "Report" + id + ".txt";
+            string local = Path.Combine(Path.GetTempPath(), name);
+            File.WriteAllText(local, "Report " + id);
+
+            // As MiraCal queues a file: an entry of its tool's UploadQueue in FileTransferConfig.xml.
+            Utilities.UpdateFileTransferAttribute("MiraCal", "UploadQueue", "");
+            XmlDocument config = new XmlDocument();
+            config.LoadXml(TestFiles.ReadDecrypted("FileTransferConfig.xml"));
+            config["ServiceTools"].ChildNodes.Cast<XmlNode>().First(tool => tool.Attributes["name"].Value.ToLower() == "miracal")["UploadQueue"].InnerXml =
+                "<File name=\"" + name + "\"><ServerPath>Reports</ServerPath><LocalPath>" + local + "</LocalPath></File>";
+            TestFiles.WriteEncrypted("FileTransferConfig.xml", config.InnerXml);
+
+            ServiceToolPaths tools = ServiceToolPaths.Get(User);
+            tools.GetSTPByName("MiraCal").LaunchPath = Path.Combine(Utilities.ConfigurationData.STMPath, "MiraCal", "MiraCal.exe");
+            AgentWorkflow agent = new AgentWorkflow(User, tools.GetInstalledServiceTools());
+            List<string> statuses = new List<string>();
+            string uploaded = TranslationSupport.getText("STATUS_LBL_UPLOADCOMPLETE");
+            string[] downloadsEnded = { TranslationSupport.getText("STATUS_LBL_DOWNLOADCOMPLETE"), TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR") };
+            agent.DRMUpdateDetected += () => { };
+            agent.SetProgress += percent => { };
+            agent.NewsFilesDownloaded += () => { };
+            agent.FilesDownloaded += () => { };
+            agent.WriteActivityLog += (tool, message) => { };
+            // The end of the downloads after the upload ends the workflow, as a disconnect does.
+            agent.SetStatusMessage += message =>
+            {
+                statuses.Add(message);
+                if (downloadsEnded.Contains(message) && statuses.Contains(uploaded))
+                    DSMTransferUtilities.ConnectionLost = true;
+            };
+            Thread thread = new Thread(agent.StartAgentWorkflow);
+            thread.IsBackground = true;
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the passes did not end");
+            Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the download did not finish");
+            DSMTransferUtilities.ExclusiveDL.Release();
+
+            using (WebClient client = new WebClient())
+            {
+                Assert.Equal("Report " + id, client.DownloadString(Utilities.ConfigurationData.FileShareSite + "/MiraCal/Reports/" + name));
+            }
+            Assert.Empty(Utilities.GetUploadQueueXML("MiraCal").ChildNodes);
+            string downloaded = Path.Combine(Utilities.ConfigurationData.STMPath, "MiraCal", "Reports", name);
+            Assert.Equal("Report " + id, File.ReadAllText(downloaded));
+            Assert.Equal(downloadsEnded[0], statuses.Last());
+            File.Delete(local);
+            File.Delete(downloaded);
         }
 
         [Fact]

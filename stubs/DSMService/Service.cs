@@ -241,6 +241,7 @@ namespace DSMService
                     serviceTool = serviceTool,
                     fileName = fileName,
                     relativePath = relativePath,
+                    softwareVersionNumber = "",
                     serviceProviderID = provider?.ServiceProviderID,
                     fileDate = DateTime.Now,
                     downloadFile = true,
