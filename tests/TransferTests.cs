@@ -128,6 +128,27 @@ namespace DSM.Tests
             return log;
         }
 
+        /// <summary>
+        /// Runs the agent workflow as frmDSMInterface.StartAgentWorkflowThread starts it, with MiraCal installed
+        /// (its launch path comes from the registry in the program), until a status handler sets ConnectionLost.
+        /// </summary>
+        private static void RunAgentWorkflow(AgentWorkflow.SetStatusMessageDelegate status, Action news, Action files, AgentWorkflow.WriteActivityLogDelegate log)
+        {
+            ServiceToolPaths tools = ServiceToolPaths.Get(User);
+            tools.GetSTPByName("MiraCal").LaunchPath = Path.Combine(Utilities.ConfigurationData.STMPath, "MiraCal", "MiraCal.exe");
+            AgentWorkflow agent = new AgentWorkflow(User, tools.GetInstalledServiceTools());
+            agent.DRMUpdateDetected += () => { };
+            agent.SetProgress += percent => { };
+            agent.SetStatusMessage += status;
+            agent.NewsFilesDownloaded += () => news();
+            agent.FilesDownloaded += () => files();
+            agent.WriteActivityLog += log;
+            Thread thread = new Thread(agent.StartAgentWorkflow);
+            thread.IsBackground = true;
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the workflow did not end");
+        }
+
         [Fact]
         public void AnAgentPassDownloadsFilesNewsAndServerDataAndUploadsALocalEdit()
         {
@@ -152,25 +173,12 @@ namespace DSM.Tests
             DataAccessUtilities.Fill("delete from File_Download_Data where ServiceTool = 'MiraCal' and FileName in ('CalibrationProcedure.txt', 'MiraCal52.htm');");
             DataAccessUtilities.Fill("delete from NewsFiles where ServiceTool = 'MiraCal' and FileName = 'MiraCal52.htm';");
 
-            // As frmDSMInterface.StartAgentWorkflowThread starts it, with MiraCal installed (its launch path
-            // comes from the registry in the program).
-            ServiceToolPaths tools = ServiceToolPaths.Get(User);
-            tools.GetSTPByName("MiraCal").LaunchPath = Path.Combine(stmPath, "MiraCal", "MiraCal.exe");
-            AgentWorkflow agent = new AgentWorkflow(User, tools.GetInstalledServiceTools());
             bool newsShown = false, filesShown = false;
             List<string> log = new List<string>();
             string dataDownloaded = TranslationSupport.getText("STATUS_LBL_DATADOWNLOADCOMPLETE");
-            agent.DRMUpdateDetected += () => { };
-            agent.SetProgress += percent => { };
             // The pass ends with the data download; the user then disconnects, which ends the workflow.
-            agent.SetStatusMessage += message => { if (message == dataDownloaded) DSMTransferUtilities.ConnectionLost = true; };
-            agent.NewsFilesDownloaded += () => newsShown = true;
-            agent.FilesDownloaded += () => filesShown = true;
-            agent.WriteActivityLog += (tool, message) => log.Add(message);
-            Thread thread = new Thread(agent.StartAgentWorkflow);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the pass did not end");
+            RunAgentWorkflow(message => { if (message == dataDownloaded) DSMTransferUtilities.ConnectionLost = true; },
+                () => newsShown = true, () => filesShown = true, (tool, message) => log.Add(message));
 
             // The file and the news item, on disk under STMPath/<tool>/<path> and in the database.
             string shared = Utilities.ConfigurationData.FileShareSite + "/MiraCal/Procedures/CalibrationProcedure.txt";
@@ -212,28 +220,16 @@ namespace DSM.Tests
                 "<File name=\"" + name + "\"><ServerPath>Reports</ServerPath><LocalPath>" + local + "</LocalPath></File>";
             TestFiles.WriteEncrypted("FileTransferConfig.xml", config.InnerXml);
 
-            ServiceToolPaths tools = ServiceToolPaths.Get(User);
-            tools.GetSTPByName("MiraCal").LaunchPath = Path.Combine(Utilities.ConfigurationData.STMPath, "MiraCal", "MiraCal.exe");
-            AgentWorkflow agent = new AgentWorkflow(User, tools.GetInstalledServiceTools());
             List<string> statuses = new List<string>();
             string uploaded = TranslationSupport.getText("STATUS_LBL_UPLOADCOMPLETE");
             string[] downloadsEnded = { TranslationSupport.getText("STATUS_LBL_DOWNLOADCOMPLETE"), TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR") };
-            agent.DRMUpdateDetected += () => { };
-            agent.SetProgress += percent => { };
-            agent.NewsFilesDownloaded += () => { };
-            agent.FilesDownloaded += () => { };
-            agent.WriteActivityLog += (tool, message) => { };
             // The end of the downloads after the upload ends the workflow, as a disconnect does.
-            agent.SetStatusMessage += message =>
+            RunAgentWorkflow(message =>
             {
                 statuses.Add(message);
                 if (downloadsEnded.Contains(message) && statuses.Contains(uploaded))
                     DSMTransferUtilities.ConnectionLost = true;
-            };
-            Thread thread = new Thread(agent.StartAgentWorkflow);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the passes did not end");
+            }, () => { }, () => { }, (tool, message) => { });
             Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the download did not finish");
             DSMTransferUtilities.ExclusiveDL.Release();
 
