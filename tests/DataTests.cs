@@ -201,6 +201,9 @@ namespace DSM.Tests
         {
             string key = NewKey();
             AddModel(key);
+            Device device = AddDevice(key, "C" + key);
+            device.DeviceConfigurationWeighingData = new DeviceConfigurationWeighing { e1 = 2, Class = "II" };
+            DeviceDAO.AddUpdateDeviceConfiguration(device);
             int configurationID = Convert.ToInt32(DataAccessUtilities.Fill("select ConfigurationID from Configuration_Weighing where ModelName = @m;",
                 "@m", "Model" + key).Rows[0][0]);
 
@@ -209,6 +212,8 @@ namespace DSM.Tests
             Assert.Null(ARM.GetModel("Model" + key));
             Assert.Null(DeviceDAO.GetConfigurations("Model" + key));
             Assert.Equal(0, DataAccessUtilities.Fill("select ConfigurationID from Sensitivity where ConfigurationID = @id;", "@id", configurationID).Rows.Count);
+            // A device of the model keeps its own values, but there is no configuration left to show.
+            Assert.Null(DeviceDAO.GetCofigurationWeighing(device, true));
         }
     }
 }

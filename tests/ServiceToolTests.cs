@@ -144,9 +144,11 @@ namespace DSM.Tests
                 Assert.True(launchApp.StartApplication(paths.GetLaunchPath("InSite"), false, "InSite"));
                 WaitFor(() => File.Exists(Path.Combine(tool, "launched")), 20);
 
+                // Without a window to report to, a failed launch is answered with false.
+                Assert.False(launchApp.StartApplication(Path.Combine(tool, "missing.exe"), false, "InSite"));
+
                 Assert.Equal("", paths.GetLaunchPath("MiraCal"));
                 string downloaded = null;
-                launchApp.DownloadProgressChanged += percent => { };
                 launchApp.InstallationFileDownloadComplete += file => downloaded = file;
                 launchApp.DownloadAndRunInstallationPackage(paths.GetInstallationURL("MiraCal"));
                 WaitFor(() => downloaded != null, 30);

@@ -70,6 +70,10 @@ namespace DSM.Tests
             Assert.Equal("TECH01", Find(panel, "txtUserID").Text);
             Assert.False(Find(panel, "txtUserID").Enabled);
 
+            // Set up again with no user name, it offers the first-time setup again, not the known user's form.
+            panel.SetupFormForUser("", false);
+            Assert.True(Find(panel, "txtUserID").Enabled);
+
             // The period stays enforced: a sign-in 15 days ago fails it, a wrong password does not renew
             // it and is refused with the code the panel translates, and the right one renews it.
             BackdateAuthentication("TECH01", 15);

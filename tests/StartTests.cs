@@ -25,8 +25,11 @@ namespace DSM.Tests
         }
 
         [Fact]
-        public void AMissingTextFileIsReported()
+        public void TextsLoadAgainAndAMissingTextFileIsReported()
         {
+            TestFiles.LoadTexts();
+            Assert.True(TranslationSupport.LoadStrings());
+
             string texts = TestFiles.ConfigPath("ENDSMGUI.dat");
             File.Move(texts, texts + ".away");
             try

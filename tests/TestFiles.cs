@@ -25,7 +25,7 @@ namespace DSM.Tests
     /// <summary>Writes the encrypted user and DRM files the program reads from its config folder.</summary>
     static class TestFiles
     {
-        /// <summary>Loads the texts once, as Program.Main does; a second LoadStrings would fail on the repeated keys.</summary>
+        /// <summary>Loads the texts once, as Program.Main does.</summary>
         public static void LoadTexts()
         {
             if (BelraTix.TranslationSupport._stringHash.Count == 0)

@@ -312,6 +312,65 @@ namespace DSM.Tests
         }
 
         [Fact]
+        public void TransfersThatFailGiveTheTransferLockBack()
+        {
+            Connect();
+            DataTransfer dt = new DataTransfer();
+            dt.SetStatusMessage = message => { };
+            dt.SetProgress = percent => { };
+            dt.WriteActivityLog = (tool, message) => { };
+            // The local database cannot be reached: the data download and upload fail.
+            FieldInfo connection = typeof(Utilities.DSMConfigurationData).GetField("_DSMConnectionString", BindingFlags.NonPublic | BindingFlags.Instance);
+            string database = Utilities.ConfigurationData.DSMConnectionString;
+            connection.SetValue(Utilities.ConfigurationData, database.Replace("14330", "1"));
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => dt.GetDataFromServer());
+                Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(0), "the data download kept the lock");
+                DSMTransferUtilities.ExclusiveDL.Release();
+                Assert.ThrowsAny<Exception>(() => dt.UploadDataToServer(User));
+                Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(0), "the data upload kept the lock");
+                DSMTransferUtilities.ExclusiveDL.Release();
+            }
+            finally
+            {
+                connection.SetValue(Utilities.ConfigurationData, database);
+            }
+
+            // The service goes away while a file left from an earlier pass is asked for again.
+            Utilities.UpdateOutOfSequenceFiles(new List<int> { 424242 });
+            DSMTransferUtilities.fileTransferService.Url = new UriBuilder(DSMTransferUtilities.fileTransferService.Url) { Port = 1 }.Uri.ToString();
+            FileTransfer ft = new FileTransfer();
+            ft.SetStatusMessage = message => { };
+            ft.SetProgress = percent => { };
+            try
+            {
+                Assert.Throws<WebException>(() => ft.DoFileDownloads(User, ServiceToolPaths.Get(User)));
+            }
+            finally
+            {
+                Utilities.UpdateOutOfSequenceFiles(new List<int>());
+                DSMTransferUtilities.SetupWebServiceServers();
+            }
+            Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(0), "the file download kept the lock");
+            DSMTransferUtilities.ExclusiveDL.Release();
+        }
+
+        [Fact]
+        public void ASequenceNumberOfAnUnknownTerritoryKeepsItsOwnRowAndLeavesTheGlobalOneAlone()
+        {
+            string type = "Test" + DataTests.NewKey();
+            DataTransferUtilities.SetSequenceNumber(5, type);
+            DataTransferUtilities.SetSequenceNumberTerritory(7, type, "NOSP", "NOWHERE");
+            DataTransferUtilities.SetSequenceNumberTerritory(9, type, "NOSP", "NOWHERE");
+
+            Assert.Equal(5, DataTransferUtilities.GetSequenceNumber(type));
+            Assert.Equal(9, Convert.ToInt32(DataAccessUtilities.Fill("select SequenceNumber from DataUpdateTracking where DataType = @Type and TerritoryID = -1;",
+                "@Type", type).Rows[0][0]));
+            DataAccessUtilities.Fill("delete from DataUpdateTracking where DataType = @Type;", "@Type", type);
+        }
+
+        [Fact]
         public void ServiceProvidersOfAllToolsAreGatheredEachOnce()
         {
             string tools = "";
@@ -328,7 +387,7 @@ namespace DSM.Tests
         }
 
         [Fact]
-        public void NewsOfTwoToolsWithOneFileNameKeepTheirRowsAndARequiredFileIsQueuedOnce()
+        public void NewsOfTwoToolsWithOneFileNameKeepTheirRowsAndRequiredFilesAreQueuedOnceInOrder()
         {
             Connect();
             string name = "News" + Guid.NewGuid().ToString("N") + ".htm";
@@ -344,6 +403,15 @@ namespace DSM.Tests
                 });
             }
             Assert.Equal(2, DSMTransferUtilities.ServiceToolDownloads.Count);
+
+            // Required files of one tool, queued in order, put none of them at risk.
+            FileTransferInfo queue = new FileTransferInfo();
+            for (int number = 1; number <= 3; number++)
+            {
+                queue.AddFileInformation(new FileInformation { serviceTool = "TestToolA", sequenceNumber = number, requiredFile = true });
+            }
+            Assert.Equal(3, queue.Count);
+            Assert.False(queue.IsAtRiskFile(1) || queue.IsAtRiskFile(2));
 
             FileTransfer ft = new FileTransfer();
             bool newsShown = false;

@@ -78,8 +78,18 @@ namespace BelraTix
             chkNonSynerexUser.Checked = false;
             DisplayStrings();
 
-            // An empty name leaves _user null, so AuthenticateForm takes the first-time setup path
-            // with the password length check and the check box choice.
+            // An empty name, or one the service does not report as configured, leaves _user null,
+            // so AuthenticateForm takes the first-time setup path with the password length check
+            // and the check box choice, and every field an earlier known user hid or disabled is
+            // shown and enabled again.
+            _user = null;
+            lblActiveDirectoryName.Visible = true;
+            txtActiveDirectoryName.Visible = true;
+            chkNonSynerexUser.Visible = true;
+            lblUserID.Enabled = true;
+            txtUserID.Enabled = true;
+            btnPasswordKey.Visible = false;
+
             if (userName.Length > 0)
             {
                 if (sws == null)
@@ -87,8 +97,7 @@ namespace BelraTix
                     sws = new SupportServiceInterface();
                 }
 
-                // _user is set only when the service reports this name as configured; otherwise it
-                // keeps any value from an earlier call.
+                // _user is set only when the service reports this name as configured.
                 if (sws.IsSTMConfigured(userName))
                 {
                     _user = sws.GetUserInformation(userName);
@@ -100,8 +109,8 @@ namespace BelraTix
                         lblActiveDirectoryName.Visible = false;
                         txtActiveDirectoryName.Visible = false;
 
-                        // The key button is made visible here but never hidden again by this
-                        // method, so it can stay visible from an earlier distributor user.
+                        // The key button is shown for a distributor only; it is hidden above for
+                        // every other user.
                         if (_user.IsDistributor)
                         {
                             btnPasswordKey.Visible = true;

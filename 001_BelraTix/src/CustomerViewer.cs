@@ -264,9 +264,11 @@ namespace BelraTix
                     dt.Rows.Add( row );
                 }
             }
-            // Disposed before UpdateGridUI runs so a late tick is less likely to show the panel
-            // after the grid is refreshed.
-            showtimer.Dispose();
+            // Disposed before UpdateGridUI runs, waiting for a tick already running, so the panel
+            // is never shown after the grid is refreshed.
+            System.Threading.ManualResetEvent showDone = new System.Threading.ManualResetEvent(false);
+            showtimer.Dispose(showDone);
+            showDone.WaitOne();
             UpdateDataGridDelegate ug = new UpdateDataGridDelegate(UpdateGridUI);
             // DataTable is built off the UI thread; binding it must be marshalled back through
             // Invoke.
@@ -398,6 +400,8 @@ namespace BelraTix
                 
                 Popups.Customer cm = new Popups.Customer(customerId);
                 cm.ShowDialog();
+                // A form shown with ShowDialog is not disposed when it closes.
+                cm.Dispose();
                 // Reloads after the dialog closes so edits show in the list, keeping the current
                 // filter.
                 SetupCustomers();

@@ -214,9 +214,11 @@ namespace BelraTix
                 }
             }
 
-            // Disposing the timer does not stop a callback that has already fired, so the panel
-            // can still appear; UpdateGridUI hides it again.
-            timer.Dispose();
+            // Disposing the timer does not stop a callback that has already fired, so the
+            // disposal waits for it; the panel cannot then appear after UpdateGridUI hid it.
+            ManualResetEvent timerDone = new ManualResetEvent(false);
+            timer.Dispose(timerDone);
+            timerDone.WaitOne();
 
             // Invoke the grid update to the UI thread
             this.Invoke(new UpdateDataGridDelegate(UpdateGridUI), new object[] { dt });
@@ -300,6 +302,8 @@ namespace BelraTix
                 }
                 Popups.Device dlg = new Popups.Device(deviceKeys.SerialNumber, deviceKeys.CustomerID);
                 dlg.ShowDialog();
+                // A form shown with ShowDialog is not disposed when it closes.
+                dlg.Dispose();
 
                 // Reloads the device data after the dialog closes so changes made in it are shown.
                 SetupDevices();

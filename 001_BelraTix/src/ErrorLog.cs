@@ -27,10 +27,13 @@ namespace BelraTix
                     }
                 }
 
-                TextWriter textWriter = new StreamWriter(errorFile, true);
-                textWriter.WriteLine(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss.") + DateTime.Now.Millisecond +
-                    " : " + error);
-                textWriter.Close();
+                // Closed also when the write fails, so the log is not left locked.
+                using (TextWriter textWriter = new StreamWriter(errorFile, true))
+                {
+                    textWriter.WriteLine(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss.") + DateTime.Now.Millisecond +
+                        " : " + error);
+                    textWriter.Close();
+                }
             }
             catch (Exception ex)
             {

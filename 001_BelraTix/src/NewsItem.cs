@@ -49,8 +49,12 @@ namespace BelraTix
 
             if (System.IO.File.Exists(strImagePath))
             {
-                // Image.FromFile keeps the file locked while the image is alive.
+                // Image.FromFile keeps the file locked while the image is alive, so the image it
+                // replaces is disposed.
+                Image oldImage = imgServiceTool.Image;
                 imgServiceTool.Image = Image.FromFile(strImagePath);
+                if (oldImage != null)
+                    oldImage.Dispose();
             }
         }
 

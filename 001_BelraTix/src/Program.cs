@@ -330,11 +330,24 @@ namespace BelraTix
             // database may not exist yet. The database name is taken to be the application name.
             SqlConnection conn = new SqlConnection("Integrated Security=SSPI;server=(local);database=master");
 
-            conn.Open();
-            SqlCommand command = new SqlCommand("SELECT COUNT([Name]) FROM sysdatabases WHERE [Name]=@name", conn);
-            command.Parameters.AddWithValue("@name", Utilities.ConfigurationData.ApplicationName ?? "");
-            int count = (int)command.ExecuteScalar();
-            conn.Close();
+            // A server that cannot be reached or queried (not yet running after the install)
+            // counts as no database; the connection is closed either way.
+            int count = 0;
+            try
+            {
+                conn.Open();
+                SqlCommand command = new SqlCommand("SELECT COUNT([Name]) FROM sysdatabases WHERE [Name]=@name", conn);
+                command.Parameters.AddWithValue("@name", Utilities.ConfigurationData.ApplicationName ?? "");
+                count = (int)command.ExecuteScalar();
+            }
+            catch (SqlException)
+            {
+                count = 0;
+            }
+            finally
+            {
+                conn.Close();
+            }
 
             return (count > 0);
         }

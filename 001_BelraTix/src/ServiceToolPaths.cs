@@ -197,6 +197,7 @@ namespace BelraTix
 							_paths[i].LaunchPath = regKey.GetValue( st ).ToString( );
 					}
 				}
+				regKey.Close( );
 			}
 
 			// Check the HKEY_CURRENT_USER for the generic LARS II key
@@ -219,6 +220,7 @@ namespace BelraTix
 						}
 					}
 				}
+				regKey.Close( );
 			}
 		}
 

@@ -64,6 +64,7 @@ namespace BelraTix
 		{
 			// fRet is true on success and false when the file cannot be read.
 			bool fRet = true;
+			System.IO.TextReader textRead = null;
 
 			try
 			{
@@ -82,7 +83,7 @@ namespace BelraTix
 
 				// Encoding.Default is the system ANSI code page, so the data file must be saved in
 				// that encoding.
-				System.IO.TextReader textRead = 
+				textRead =
 					new System.IO.StreamReader(baseFileName, System.Text.Encoding.Default);
 
 				string line;
@@ -121,10 +122,9 @@ namespace BelraTix
 							formattedLine.Append(delim + parsedLine[iLine]);
 							delim = "=";
 						}
-						// Hashtable.Add throws on a duplicate key. The catch then ends loading,
-						// and later lines are never read. A second call to LoadStrings repeats the
-						// same keys, so it adds nothing new.
-						_stringHash.Add(parsedLine[0].Trim(), formattedLine.ToString().Trim());
+						// A repeated key takes the later text, so a duplicate line or a second
+						// call to LoadStrings does not end loading.
+						_stringHash[parsedLine[0].Trim()] = formattedLine.ToString().Trim();
 					}
 				}
 
@@ -137,6 +137,12 @@ namespace BelraTix
 			catch
 			{
 				fRet = false;
+			}
+			finally
+			{
+				// Closed also when reading fails part way.
+				if (textRead != null)
+					textRead.Close();
 			}
 
 			return fRet;

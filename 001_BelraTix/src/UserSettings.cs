@@ -118,6 +118,11 @@ namespace BelraTix
                 lblServiceProviderText.Text = "";
                 lblServiceToolsText.Text = "";
                 lblServerConnectionText.Text = TranslationSupport.getText("USERSETTINGS_MESSAGE_UNKNOWN");
+                // Nothing of an earlier user is left on screen.
+                lblNextRequiredConnectionText.Text = "";
+                chkAutoConnection.CheckedChanged -= new EventHandler(chkAutoConnection_CheckedChanged);
+                chkAutoConnection.Checked = false;
+                chkAutoConnection.CheckedChanged += new EventHandler(chkAutoConnection_CheckedChanged);
                 chkAutoConnection.Enabled = false;
 
 

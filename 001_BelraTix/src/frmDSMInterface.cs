@@ -690,10 +690,15 @@ namespace BelraTix
                 return;
 
 
-            if (_checkingConnection == true)
-                return;
+            // The timer and a polling-service request can start checks at the same moment; the
+            // flag is tested and set under the lock, so only one check runs at a time.
+            lock (boolLock)
+            {
+                if (_checkingConnection == true)
+                    return;
 
-            _checkingConnection = true;
+                _checkingConnection = true;
+            }
 
             bool connectionStatus = false;
 
@@ -875,6 +880,9 @@ namespace BelraTix
                 return;
             }
 
+            // The image replaced below is disposed, so each change does not keep a handle and a
+            // file lock.
+            Image oldImage = stripLabelConnectionStatus.Image;
             if (connected)
             {
                 stripLabelConnectionStatus.ToolTipText = TranslationSupport.getText("STATUS_ICON_TIP_CONNECTED");
@@ -885,6 +893,8 @@ namespace BelraTix
                 stripLabelConnectionStatus.ToolTipText = TranslationSupport.getText("STATUS_ICON_TIP_DISCONNECTED");
                 stripLabelConnectionStatus.Image = Image.FromFile("disconnected.gif");
             }
+            if (oldImage != null)
+                oldImage.Dispose();
             
             SetSystemTrayConnectionStatus(connected);
            
@@ -892,19 +902,28 @@ namespace BelraTix
 
         private void SaveLastTimeConnectedToServer(bool connected)
         {
-            if (connected == true)
+            // Called from the background connection check, where an exception would end the
+            // program: a failure to record or log the change is kept in the error log instead.
+            try
             {
-                UpdateUserDRMAttribute(_userName, "DSM", "LastTimeConnectedToServer", DateTime.Now.ToOADate().ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."));
-                WriteActivity("DSM", "Connected to DSM");
-
-                if (ARM.GetUserInformation(_userName).IsDistributor == false)
+                if (connected == true)
                 {
-                    sws.UpdateLastAuthentication(_userName, "DSM");
+                    UpdateUserDRMAttribute(_userName, "DSM", "LastTimeConnectedToServer", DateTime.Now.ToOADate().ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."));
+                    WriteActivity("DSM", "Connected to DSM");
+
+                    if (ARM.GetUserInformation(_userName).IsDistributor == false)
+                    {
+                        sws.UpdateLastAuthentication(_userName, "DSM");
+                    }
+                }
+                else
+                {
+                    WriteActivity("DSM", "Disconnected from DSM");
                 }
             }
-            else
+            catch (Exception ex)
             {
-                WriteActivity("DSM", "Disconnected from DSM");
+                ErrorLog.WriteToErrorLog("error saving the connection status: " + ex.Message + ": " + ex.InnerException);
             }
 
         }

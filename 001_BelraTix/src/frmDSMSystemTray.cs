@@ -167,6 +167,8 @@ namespace BelraTix
         /// <param name="connected">if set to <c>true</c> [connected].</param>
         public void SetConnectionStatus(bool connected)
         {
+            // The icon replaced below is disposed, so each change does not keep its handle.
+            Icon oldIcon = this.notifyIcon1.Icon;
 
             if(connected)
             {
@@ -181,6 +183,8 @@ namespace BelraTix
                 //change tooltip string based on locale
                 notifyIcon1.Text = TranslationSupport.getText("STATUS_ICON_TIP_DISCONNECTED");
             }
+            if (oldIcon != null)
+                oldIcon.Dispose();
         }
 
         /// <summary>

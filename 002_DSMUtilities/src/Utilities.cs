@@ -401,6 +401,7 @@ namespace DSMUtilities
             else
             {
                 stmPathValue = (string)dsmRegKey.GetValue("STMPath");
+                dsmRegKey.Close();
                 if (stmPathValue == null || stmPathValue.Length == 0)
                 {
                     stmPathValue = Directory.GetCurrentDirectory();
@@ -1083,13 +1084,16 @@ namespace DSMUtilities
             if (File.Exists(fileName))
             {
                 hashServiceTools = new Hashtable();
-                TextReader tr = new StreamReader(fileName);
-                string serviceToolLine = "";
-                while ((serviceToolLine = tr.ReadLine()) != null)
+                // Closed also when a malformed line throws.
+                using (TextReader tr = new StreamReader(fileName))
                 {
-                    string serviceTool = serviceToolLine.Split('=')[0];
-                    string serviceToolPath = serviceToolLine.Split('=')[1];
-                    hashServiceTools.Add(serviceTool, serviceToolPath);
+                    string serviceToolLine = "";
+                    while ((serviceToolLine = tr.ReadLine()) != null)
+                    {
+                        string serviceTool = serviceToolLine.Split('=')[0];
+                        string serviceToolPath = serviceToolLine.Split('=')[1];
+                        hashServiceTools.Add(serviceTool, serviceToolPath);
+                    }
                 }
                 if (hashServiceTools.Count == 0)
                 {

@@ -208,6 +208,11 @@ namespace BelraTix.Agent_Workflow
                 }
                 _ErrorDetected = true;
 
+                // The failed phase skipped its Dispose; its limit timer must not set TimeoutExpired
+                // during a later transfer.
+                if (timerTransferLimit != null)
+                    timerTransferLimit.Dispose();
+
                 // reset the exclusive download lock and restart the agent workflow
                 DSMTransferUtilities.ExclusiveDL = null;
                 // The download semaphore is replaced because a failed transfer may have left it

@@ -41,6 +41,9 @@ namespace BelraTix.Data_Classes
             da.SelectCommand.Parameters.AddWithValue("@filter", filter ?? "");
             DataTable dt = new DataTable();
             da.Fill(dt);
+            // The key column is headed with the caller's text when one is given.
+            if (!string.IsNullOrEmpty(filterHeader))
+                dt.Columns["Filter"].ColumnName = filterHeader;
             return dt;
         }
     }

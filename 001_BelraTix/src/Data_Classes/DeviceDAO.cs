@@ -141,9 +141,9 @@ namespace BelraTix.Data_Classes
 		    new SqlDataAdapter(selectQuery, Utilities.ConfigurationData.DSMConnectionString);
 		configurationWeighingTable = new DataTable();
 		configurationWeighingDataAdapter.Fill(configurationWeighingTable);
-		// This writes into configWeighing, so it relies on the model configuration query above
-		// having found a row.
-		if (configurationWeighingTable.Rows.Count > 0)
+		// This writes into configWeighing, so it applies only when the model configuration query
+		// above found a row; otherwise null is returned.
+		if (configWeighing != null && configurationWeighingTable.Rows.Count > 0)
 		{
 		    DataRow configurationWeighingRow = configurationWeighingTable.Rows[0];
 		    configWeighing.e1 = Utilities.ConvertNullableToDecimal(configurationWeighingRow["e1"]);

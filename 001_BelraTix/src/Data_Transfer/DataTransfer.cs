@@ -30,8 +30,8 @@ using DSMUtilities;
         /// </summary>
         public void GetDataFromServer()
         {
-            // ExclusiveDL lets only one download or upload run at a time. An exception in the try
-            // block is rethrown before Release, so the lock stays held after a failed download.
+            // ExclusiveDL lets only one download or upload run at a time. It is released in the
+            // finally block, so a failed download rethrows its exception without keeping the lock.
             BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.WaitOne();
             // Every per-table step builds its progress timer from this delegate, so it must be set
             // before any of them run.
@@ -132,7 +132,12 @@ using DSMUtilities;
                 // in the error log message text, which holds ex.Message only.
                 throw ex;
             }
-            BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
+            finally
+            {
+                // A per-table step that threw has skipped its own Dispose of the progress timer.
+                whirlygigTimer?.Dispose();
+                BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
+            }
         }
 
         /// <summary>
@@ -142,61 +147,68 @@ using DSMUtilities;
         public void UploadDataToServer(string technicianID)
         {
                 // This takes the same lock as the download, so an upload never runs alongside a
-                // download.
+                // download. It is released in the finally block, also when an upload step throws.
                 BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.WaitOne();
                 timerDelegate = new System.Threading.TimerCallback(this.UpdateUIProgress);
 
-                if (ContinueTransfers())
+                try
                 {
-                    // manufacturers
-                    UploadManufacturerData(technicianID);
-                }
-                SetProgress(0);
-
-                if (ContinueTransfers())
-                {
-                    // customers
-                    UploadCustomerData(technicianID);
-                }
-
-                SetProgress(0);
-
-                if (ContinueTransfers())
-                {
-                    // models
-                    UploadModelData(technicianID);
-                }
-
-                SetProgress(0);
-                if (ContinueTransfers())
-                {
-                    UploadDeviceData(technicianID);
-                }
-                SetProgress(0);
-
-                // The activity log goes last, so entries written by the earlier upload steps are
-                // included in it.
-                if (ContinueTransfers())
-                {
-                    UploadActivityLogData(technicianID);
-                }
-
-                if (ContinueTransfers())
-                {
-                    // The completion message is shown only if some list came back non-null. If
-                    // nothing was sent, the status text is left as it was.
-                    if (uploads == true)
+                    if (ContinueTransfers())
                     {
-                            SetStatusMessage(TranslationSupport.getText("STATUS_LBL_DATAUPLOADSCOMPLETE"));
+                        // manufacturers
+                        UploadManufacturerData(technicianID);
                     }
-                }
-                else
-                {
-                    SetStatusMessage("Uploads interrupted");
-                }
+                    SetProgress(0);
 
-                SetProgress(0);
-                BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
+                    if (ContinueTransfers())
+                    {
+                        // customers
+                        UploadCustomerData(technicianID);
+                    }
+
+                    SetProgress(0);
+
+                    if (ContinueTransfers())
+                    {
+                        // models
+                        UploadModelData(technicianID);
+                    }
+
+                    SetProgress(0);
+                    if (ContinueTransfers())
+                    {
+                        UploadDeviceData(technicianID);
+                    }
+                    SetProgress(0);
+
+                    // The activity log goes last, so entries written by the earlier upload steps are
+                    // included in it.
+                    if (ContinueTransfers())
+                    {
+                        UploadActivityLogData(technicianID);
+                    }
+
+                    if (ContinueTransfers())
+                    {
+                        // The completion message is shown only if some list came back non-null. If
+                        // nothing was sent, the status text is left as it was.
+                        if (uploads == true)
+                        {
+                                SetStatusMessage(TranslationSupport.getText("STATUS_LBL_DATAUPLOADSCOMPLETE"));
+                        }
+                    }
+                    else
+                    {
+                        SetStatusMessage("Uploads interrupted");
+                    }
+
+                    SetProgress(0);
+                }
+                finally
+                {
+                    whirlygigTimer?.Dispose();
+                    BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
+                }
        }
        
 
@@ -206,7 +218,8 @@ using DSMUtilities;
         private void DownloadManufacturerData()
         {
             // A new 50 ms timer drives UpdateUIProgress for this table and is disposed at the end
-            // of the method. An exception thrown inside the method skips the Dispose.
+            // of the method. An exception thrown inside the method skips that Dispose, and the
+            // caller's finally block disposes the timer instead.
             whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
@@ -479,6 +492,11 @@ using DSMUtilities;
                     models = null;
                     BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost = true;
                 }
+
+                // A fetch that brings no model would be asked again for ever, as nothing advances
+                // the counter or the sequence number.
+                if (models == null || models.Length == 0)
+                    break;
 
                 if (models != null)
                 {

@@ -81,9 +81,9 @@ namespace BelraTix.Data_Transfer
 			dataadapter.Fill(dataTable);
 			if (dataTable.Rows.Count > 0)
 			{
-				// When the ID is -1 the update targets the row with a null TerritoryID. Otherwise
-				// it targets the row for that territory.
-				SQLExpression = "update DataUpdateTracking set SequenceNumber = " + sequenceNumber + " where DataType = @DataType and ServiceProviderID is null and ServiceTool is null and TerritoryID " + (serviceTerritoryID == -1 ? "is null" : "= " + serviceTerritoryID) + " ";
+				// The update targets the same row the lookup found, the -1 row of an unresolved
+				// territory included, never the global row with a null TerritoryID.
+				SQLExpression = "update DataUpdateTracking set SequenceNumber = " + sequenceNumber + " where DataType = @DataType and ServiceProviderID is null and ServiceTool is null and TerritoryID = " + serviceTerritoryID + " ";
 			}
 			else
 			{
@@ -1206,11 +1206,12 @@ namespace BelraTix.Data_Transfer
 			SaveDataChangeHistory("Device", message, serverDevice.SerialNumber);
 
 			// The capacity and division values come from the model configuration, not from the
-			// device. Both configurations are fetched, and element 0 of each is compared.
+			// device. Both configurations are fetched, and element 0 of each is compared when both
+			// have one; a side with no configuration (none before, or none after) has no values.
 			DSMInterface.Model changedModel = DSMInterface.ARM.GetModelWeighingConfiguration(serverDevice.ModelName, changedConfiguration);
 			DSMInterface.Model originalModel = DSMInterface.ARM.GetModelWeighingConfiguration(localDevice.ModelName, originalConfiguration);
 
-			if (changedModel != null && originalModel != null)
+			if (changedModel != null && originalModel != null && changedModel.ConfigurationWeighings.Count > 0 && originalModel.ConfigurationWeighings.Count > 0)
 			{
 				if (changedModel.ConfigurationWeighings[0].Capacity1 != originalModel.ConfigurationWeighings[0].Capacity1)
 				{

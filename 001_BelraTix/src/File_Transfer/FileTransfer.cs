@@ -123,10 +123,20 @@ namespace BelraTix.File_Transfer
             // kept in the out-of-sequence list, so they are retried again if they fail once more.
             foreach (int sequenceNumber in outOfSequenceList)
             {
-                BelraTix.DSMServer.FileInformation outOfSequenceFile = GetOutOfSequenceFile(sequenceNumber);
-                // A file with a null name is taken to mean the server returned nothing for that
-                // sequence number, and it is skipped.
-                if (outOfSequenceFile.fileName != null)
+                BelraTix.DSMServer.FileInformation outOfSequenceFile = null;
+                try
+                {
+                    outOfSequenceFile = GetOutOfSequenceFile(sequenceNumber);
+                }
+                catch
+                {
+                    // No download starts, so the semaphore taken above is given back here.
+                    Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
+                    throw;
+                }
+                // No file, or a file with a null name, is taken to mean the server returned
+                // nothing for that sequence number, and it is skipped.
+                if (outOfSequenceFile != null && outOfSequenceFile.fileName != null)
                 {
                     Agent_Workflow.DSMTransferUtilities.ServiceToolDownloads.AddFileInformation(outOfSequenceFile);             
                     Agent_Workflow.DSMTransferUtilities.ServiceToolDownloads.AddOutOfSequenceFile(outOfSequenceFile);
@@ -320,7 +330,14 @@ namespace BelraTix.File_Transfer
                 {
                     Agent_Workflow.DSMTransferUtilities.dataFound = false;
                     string errorMessage = "Error: Unable to download file `" + _currentFile.fileName + "`";
-                    WriteError(errorMessage, "File Download");
+                    try
+                    {
+                        WriteError(errorMessage, "File Download");
+                    }
+                    catch (Exception)
+                    {
+                        // Already in the error log; the file is skipped and the chain goes on.
+                    }
                     _transferErrors = true;
                     ErrorLog.WriteToErrorLog(errorMessage + " : local path is outside of the service tool folder");
 
@@ -462,7 +479,15 @@ namespace BelraTix.File_Transfer
                 if (_lastFileWithError != _currentFile.fileName)
                 {
                     string errorMessage = "Error: Unable to download file `" + _currentFile.fileName + "`";
-                    WriteError(errorMessage, "File Download");
+                    try
+                    {
+                        WriteError(errorMessage, "File Download");
+                    }
+                    catch (Exception)
+                    {
+                        // WriteError has put its failure in the error log; the file is still
+                        // queued for a retry below and the chain goes on.
+                    }
                     ErrorLog.WriteToErrorLog("Error: Unable to download file `" + _currentFile.fileName + "` : " + e.Error.Message + ": " + e.Error.InnerException + ": " + e.Error.StackTrace);
                     _lastFileWithError = _currentFile.fileName;
                 }
@@ -477,7 +502,17 @@ namespace BelraTix.File_Transfer
             }
             else
             {
-                SaveFileData();
+                try
+                {
+                    SaveFileData();
+                }
+                catch (Exception)
+                {
+                    // The database error is already in the error log. The batch is marked as
+                    // failed and the chain goes on, so it still ends in FinishFileDownloads, which
+                    // releases the semaphore.
+                    _transferErrors = true;
+                }
             }
 
             // The next file is taken after both success and failure, so one failed file does not
@@ -577,7 +612,15 @@ namespace BelraTix.File_Transfer
             if (e.Error != null)
             {
                 string errorMessage = "Error: Unable to upload file `" + _currentFile.fileName + "`";
-                WriteError(errorMessage, "DSM File Upload");
+                try
+                {
+                    WriteError(errorMessage, "DSM File Upload");
+                }
+                catch (Exception)
+                {
+                    // Already in the error log; the chain goes on and ends by releasing the
+                    // semaphore.
+                }
                 ErrorLog.WriteToErrorLog("Error: Unable to upload file `" + _currentFile.fileName + "` : " + e.Error.Message + ": " + e.Error.InnerException + ": " + e.Error.StackTrace);
                 _transferErrors = true;
             }
@@ -585,6 +628,10 @@ namespace BelraTix.File_Transfer
             {
                 string message = "Success: Uploaded File `" + _currentFile.fileName + "`";
                 DSMUtilities.Utilities.ClearFileFromUploadQueue(_currentFile.serviceTool, _currentFile.fileName);
+                // An OLE Automation date is stored with a "." decimal separator whatever the
+                // current culture, so a saved value such as 45000,5 on a comma-culture machine is
+                // written as 45000.5. Each uploaded file's tool gets its own last upload date.
+                DSMUtilities.Utilities.UpdateFileTransferAttribute(_currentFile.serviceTool, "LastUploadDate", DateTime.Now.ToOADate().ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."));
                 Agent_Workflow.DSMTransferUtilities.dataTransferService.SetFileUploadData(_userName, _currentFile.fileName, _currentFile.serviceTool);
                 // The server path starts with the tool name, as built in GetUploadQueueFiles.
                 // Stripping the name and one leading separator turns "ToolA\logs" into "logs".
@@ -603,10 +650,6 @@ namespace BelraTix.File_Transfer
             }
             else
             {
-                // An OLE Automation date is stored with a "." decimal separator whatever the
-                // current culture, so a saved value such as 45000,5 on a comma-culture machine is
-                // written as 45000.5.
-                DSMUtilities.Utilities.UpdateFileTransferAttribute(_currentFile.serviceTool, "LastUploadDate", DateTime.Now.ToOADate().ToString().Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."));
                 string statusMessage = TranslationSupport.getText("STATUS_LBL_UPLOADCOMPLETE");
                 if (_transferErrors)
                 {
@@ -861,7 +904,14 @@ namespace BelraTix.File_Transfer
                         }
                         catch (System.Net.WebException)
                         {
-                            WriteError("Unable to save software information", "DSM File Download");
+                            try
+                            {
+                                WriteError("Unable to save software information", "DSM File Download");
+                            }
+                            catch (Exception)
+                            {
+                                // Already in the error log; the batch still ends below.
+                            }
                         }
                     }
                 }
@@ -931,8 +981,8 @@ namespace BelraTix.File_Transfer
             catch (Exception e)
             {
                 ErrorLog.WriteToErrorLog("error writing activity log: " + e.Message + ": " + e.InnerException);
-                // The exception is thrown again, so an activity log failure stops the calling
-                // transfer chain at that point.
+                // The exception is thrown again. The transfer chains catch it at each call, so a
+                // batch still goes on and releases the semaphore at its end.
                 throw e;
             }
         }

@@ -165,6 +165,12 @@ namespace BelraTix.File_Transfer
                         break;
                     }
                 }
+                // With only required files queued, the new one goes last, after all of them.
+                if (!lstServiceToolFileInfo.Contains(fileInfo))
+                {
+                    lstServiceToolFileInfo.Add(fileInfo);
+                    index = lstServiceToolFileInfo.Count - 1;
+                }
             }
 
             if (lstServiceToolFileInfo.Count <= 1)

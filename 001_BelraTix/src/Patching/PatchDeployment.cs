@@ -93,7 +93,7 @@ namespace BelraTix.Patching
                 // folder.
                 if (!IsInsideDirectory(applicationDirectory + batchFile, applicationDirectory) || !File.Exists(applicationDirectory + batchFile))
                 {
-                    frmPatchInProgress.Hide();
+                    frmPatchInProgress.Close();
                     return -2;
                 }
                 Process proc = new Process();
@@ -107,8 +107,10 @@ namespace BelraTix.Patching
                 // repainted meanwhile.
                 proc.WaitForExit();
                 returnCode = proc.ExitCode;
+                proc.Dispose();
             }
-            frmPatchInProgress.Hide();
+            // Close, not Hide: the wait form shown modeless is disposed with it.
+            frmPatchInProgress.Close();
             return returnCode;
         }
 

@@ -159,6 +159,10 @@ namespace BelraTix.Popups
         private void PopulateConfigurationFields(DSMInterface.Device device)
         {
             ConfigurationWeighing data = DeviceDAO.GetCofigurationWeighing(device, true);
+            // No configuration of the model matches (it was deleted or renamed), so there is
+            // nothing to show.
+            if (data == null)
+                return;
             txtCapacity1.Text = data.Capacity1.ToString();
             txtCapacity2.Text = data.Capacity2.ToString();
             txtCapacity3.Text = data.Capacity3.ToString();
@@ -754,7 +758,7 @@ namespace BelraTix.Popups
 
         private void DisplayStrings()
         {
-            this.Name = TranslationSupport.getText("HEADER_DEVICE");
+            this.Text = TranslationSupport.getText("HEADER_DEVICE");
 
             lblModelType.Text = TranslationSupport.getText("LBL_DEVICE_TYPE");
             rdoWeighing.Text = TranslationSupport.getText("RDO_DEVICE_WEIGHING");

@@ -97,7 +97,8 @@ namespace BelraTix.Utility
             }
 
             _installationFile = "";
-            InstallationFileDownloadComplete(downloadPath);
+            if (InstallationFileDownloadComplete != null)
+                InstallationFileDownloadComplete(downloadPath);
         }
 
 
@@ -109,7 +110,8 @@ namespace BelraTix.Utility
         private void Installer_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
                 long totalreceived = e.TotalBytesToReceive;
-                DownloadProgressChanged(e.ProgressPercentage);
+                if (DownloadProgressChanged != null)
+                    DownloadProgressChanged(e.ProgressPercentage);
         }
 
 
@@ -171,7 +173,8 @@ namespace BelraTix.Utility
             }
             catch (Exception er)
             {
-                WriteActivity("DSM", "Unable to launch " + path + ": " + er.Message.Replace('\'', '`'), "LaunchApplication");
+                if (WriteActivity != null)
+                    WriteActivity("DSM", "Unable to launch " + path + ": " + er.Message.Replace('\'', '`'), "LaunchApplication");
                 successfulLaunch = false;
             }
 
@@ -182,7 +185,8 @@ namespace BelraTix.Utility
         private void proc_Exited(object sender, EventArgs e)
         {
             // Reload the user controls
-            PopulateUserControls();
+            if (PopulateUserControls != null)
+                PopulateUserControls();
         }
         #endregion
 

@@ -63,14 +63,14 @@ namespace BelraTix.Utility
                         }
                         catch (MessageQueueException mqException)
                         {
-                            // Only QueueNotAvailable is retried, once per second for up to 10
-                            // tries, about 10 seconds in all. Any other MessageQueueException is
-                            // retried at once and does not count toward the limit.
+                            // QueueNotAvailable is retried once per second, any other
+                            // MessageQueueException at once; every try counts toward the limit of
+                            // 10, so the loop ends after about 10 seconds at most.
                             if (mqException.MessageQueueErrorCode == MessageQueueErrorCode.QueueNotAvailable)
                             {
                                 System.Threading.Thread.Sleep(1000);
-                                retryCount++;
                             }
+                            retryCount++;
                         }
                     }
 
@@ -178,6 +178,7 @@ namespace BelraTix.Utility
                 MessageQueue boundaryMonitorQueue = new MessageQueue(DSMUtilities.Utilities.ConfigurationData.responseQueue);
 
                 boundaryMonitorQueue.Send(messageBody, messageHeader);
+                boundaryMonitorQueue.Dispose();
             }
         }
 }
