@@ -331,6 +331,25 @@ namespace DSM.Tests
                 Assert.ThrowsAny<Exception>(() => dt.UploadDataToServer(User));
                 Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(0), "the data upload kept the lock");
                 DSMTransferUtilities.ExclusiveDL.Release();
+
+                // A file downloaded from the share whose record cannot be saved ends its batch with errors.
+                DSMTransferUtilities.ServiceToolDownloads = new FileTransferInfo();
+                DSMTransferUtilities.ServiceToolDownloads.AddFileInformation(new FileInformation
+                {
+                    serviceTool = "MiraCal", fileName = "CalibrationProcedure.txt", relativePath = "Procedures", sequenceNumber = 424241,
+                    fullServerPath = Utilities.ConfigurationData.FileShareSite + "/MiraCal/Procedures/CalibrationProcedure.txt",
+                    downloadFile = true, softwareVersionNumber = ""
+                });
+                string finished = null;
+                FileTransfer saving = new FileTransfer();
+                saving.SetStatusMessage = message => finished = message;
+                saving.SetProgress = percent => { };
+                saving.NewsFilesDownloaded = () => { };
+                saving.FilesDownloaded = () => { };
+                saving.ResumeFileDownloads(User, null);
+                Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the file download kept the lock");
+                DSMTransferUtilities.ExclusiveDL.Release();
+                Assert.Equal(TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR"), finished);
             }
             finally
             {

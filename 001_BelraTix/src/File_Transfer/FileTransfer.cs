@@ -371,7 +371,16 @@ namespace BelraTix.File_Transfer
             }
             else
             {
-                SaveFileData();
+                try
+                {
+                    SaveFileData();
+                }
+                catch (Exception)
+                {
+                    // As in the download completion handler: the database error is already in the
+                    // error log, the batch is marked as failed and the chain goes on.
+                    _transferErrors = true;
+                }
                 // The chain stops early when the connection is lost or a timeout has fired. Files
                 // left in the queue stay there for ResumeFileDownloads.
                 if (Agent_Workflow.DSMTransferUtilities.ServiceToolDownloads.Count > 0 && !Agent_Workflow.DSMTransferUtilities.ConnectionLost && !Agent_Workflow.DSMTransferUtilities.TimeoutExpired)
