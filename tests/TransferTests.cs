@@ -129,6 +129,24 @@ namespace DSM.Tests
         }
 
         /// <summary>
+        /// Resumes the queued file downloads as the agent does and waits until the batch has released the
+        /// transfer lock; returns the batch's last status.
+        /// </summary>
+        private static string ResumeDownloads()
+        {
+            string finished = null;
+            FileTransfer ft = new FileTransfer();
+            ft.SetStatusMessage = message => finished = message;
+            ft.SetProgress = percent => { };
+            ft.NewsFilesDownloaded = () => { };
+            ft.FilesDownloaded = () => { };
+            ft.ResumeFileDownloads(User, null);
+            Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the download did not finish");
+            DSMTransferUtilities.ExclusiveDL.Release();
+            return finished;
+        }
+
+        /// <summary>
         /// Runs the agent workflow as frmDSMInterface.StartAgentWorkflowThread starts it, with MiraCal installed
         /// (its launch path comes from the registry in the program), until a status handler sets ConnectionLost.
         /// </summary>
@@ -340,16 +358,7 @@ namespace DSM.Tests
                     fullServerPath = Utilities.ConfigurationData.FileShareSite + "/MiraCal/Procedures/CalibrationProcedure.txt",
                     downloadFile = true, softwareVersionNumber = ""
                 });
-                string finished = null;
-                FileTransfer saving = new FileTransfer();
-                saving.SetStatusMessage = message => finished = message;
-                saving.SetProgress = percent => { };
-                saving.NewsFilesDownloaded = () => { };
-                saving.FilesDownloaded = () => { };
-                saving.ResumeFileDownloads(User, null);
-                Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the file download kept the lock");
-                DSMTransferUtilities.ExclusiveDL.Release();
-                Assert.Equal(TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR"), finished);
+                Assert.Equal(TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR"), ResumeDownloads());
             }
             finally
             {
@@ -453,7 +462,6 @@ namespace DSM.Tests
             Connect();
             string name = "Missing" + Guid.NewGuid().ToString("N") + ".txt";
             string local = Path.Combine(Path.Combine(Utilities.ConfigurationData.STMPath, "Requested"), name);
-            string finished = null;
             for (int attempt = 0; attempt < 2; attempt++)
             {
                 // As frmDSMInterface.DownloadSpecificFile queues a DownloadFile request, and the agent resumes it.
@@ -466,16 +474,7 @@ namespace DSM.Tests
                 file.downloadFile = true;
                 DSMTransferUtilities.DownloadSpecificFile(file);
 
-                FileTransfer ft = new FileTransfer();
-                ft.SetStatusMessage = message => finished = message;
-                ft.SetProgress = percent => { };
-                ft.NewsFilesDownloaded = () => { };
-                ft.FilesDownloaded = () => { };
-                ft.ResumeFileDownloads(User, null);
-                Assert.True(DSMTransferUtilities.ExclusiveDL.WaitOne(60000), "the download did not finish");
-                DSMTransferUtilities.ExclusiveDL.Release();
-
-                Assert.Equal(TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR"), finished);
+                Assert.Equal(TranslationSupport.getText("STATUS_LBL_DOWNLOADERROR"), ResumeDownloads());
                 Assert.False(DSMTransferUtilities.FileRequest);
             }
             File.Delete(local);

@@ -330,14 +330,7 @@ namespace BelraTix.File_Transfer
                 {
                     Agent_Workflow.DSMTransferUtilities.dataFound = false;
                     string errorMessage = "Error: Unable to download file `" + _currentFile.fileName + "`";
-                    try
-                    {
-                        WriteError(errorMessage, "File Download");
-                    }
-                    catch (Exception)
-                    {
-                        // Already in the error log; the file is skipped and the chain goes on.
-                    }
+                    WriteError(errorMessage, "File Download");
                     _transferErrors = true;
                     ErrorLog.WriteToErrorLog(errorMessage + " : local path is outside of the service tool folder");
 
@@ -488,15 +481,7 @@ namespace BelraTix.File_Transfer
                 if (_lastFileWithError != _currentFile.fileName)
                 {
                     string errorMessage = "Error: Unable to download file `" + _currentFile.fileName + "`";
-                    try
-                    {
-                        WriteError(errorMessage, "File Download");
-                    }
-                    catch (Exception)
-                    {
-                        // WriteError has put its failure in the error log; the file is still
-                        // queued for a retry below and the chain goes on.
-                    }
+                    WriteError(errorMessage, "File Download");
                     ErrorLog.WriteToErrorLog("Error: Unable to download file `" + _currentFile.fileName + "` : " + e.Error.Message + ": " + e.Error.InnerException + ": " + e.Error.StackTrace);
                     _lastFileWithError = _currentFile.fileName;
                 }
@@ -621,15 +606,7 @@ namespace BelraTix.File_Transfer
             if (e.Error != null)
             {
                 string errorMessage = "Error: Unable to upload file `" + _currentFile.fileName + "`";
-                try
-                {
-                    WriteError(errorMessage, "DSM File Upload");
-                }
-                catch (Exception)
-                {
-                    // Already in the error log; the chain goes on and ends by releasing the
-                    // semaphore.
-                }
+                WriteError(errorMessage, "DSM File Upload");
                 ErrorLog.WriteToErrorLog("Error: Unable to upload file `" + _currentFile.fileName + "` : " + e.Error.Message + ": " + e.Error.InnerException + ": " + e.Error.StackTrace);
                 _transferErrors = true;
             }
@@ -913,14 +890,7 @@ namespace BelraTix.File_Transfer
                         }
                         catch (System.Net.WebException)
                         {
-                            try
-                            {
-                                WriteError("Unable to save software information", "DSM File Download");
-                            }
-                            catch (Exception)
-                            {
-                                // Already in the error log; the batch still ends below.
-                            }
+                            WriteError("Unable to save software information", "DSM File Download");
                         }
                     }
                 }
@@ -989,10 +959,10 @@ namespace BelraTix.File_Transfer
             }
             catch (Exception e)
             {
+                // The failure is kept in the error log and not thrown again: every caller is a step
+                // of a transfer chain, which must go on to the end of its batch and release the
+                // semaphore.
                 ErrorLog.WriteToErrorLog("error writing activity log: " + e.Message + ": " + e.InnerException);
-                // The exception is thrown again. The transfer chains catch it at each call, so a
-                // batch still goes on and releases the semaphore at its end.
-                throw e;
             }
         }
 
