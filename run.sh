@@ -5,8 +5,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 source scripts/services.sh
-dotnet build 001_BelraTix/BelraTix.csproj -nologo -v q 2>&1 | grep -E " error |Build succeeded" | sort -u
+dotnet build BelraTix/BelraTix.csproj -nologo -v q 2>&1 | grep -E " error |Build succeeded" | sort -u
 services_up
 trap services_down EXIT
-cd 001_BelraTix/bin/Debug/net48
+cd BelraTix/bin/Debug/net48
 if [ -n "${DISPLAY:-}" ]; then "$DSM_LAUNCHER" DSM.exe; else xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" "$DSM_LAUNCHER" DSM.exe; fi

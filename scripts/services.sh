@@ -27,7 +27,7 @@ services_up() {
   dotnet build "$ROOT/stubs/SqlServer" -nologo -v q -o "$STATE/bin/sql" 2>&1 | grep -E " error " || true
   dotnet build "$ROOT/stubs/DSMService" -nologo -v q -o "$STATE/bin/dsmservice" 2>&1 | grep -E " error " || true
   dotnet "$STATE/bin/sql/SqlServer.dll" --port 14330 --data "$STATE/sql" \
-    --schema "$ROOT/001_BelraTix/run/setup/Populate DB Tables.sql" > "$STATE/sql.log" 2>&1 &
+    --schema "$ROOT/BelraTix/run/setup/Populate DB Tables.sql" > "$STATE/sql.log" 2>&1 &
   echo $! > "$STATE/sql.pid"
   dotnet "$STATE/bin/dsmservice/DSMService.dll" --port 8085 --data "$STATE/dsmservice" > "$STATE/dsmservice.log" 2>&1 &
   echo $! > "$STATE/dsmservice.pid"

@@ -7,7 +7,7 @@
 //
 // Start:
 //   dotnet run --project stubs/SqlServer -- --port 14330 --data <dir> \
-//       --schema "001_BelraTix/run/setup/Populate DB Tables.sql" [--database DSM]
+//       --schema "BelraTix/run/setup/Populate DB Tables.sql" [--database DSM]
 // It prints "ready" once it listens; stop it by ending the process.
 //
 // T-SQL understood beyond SQLite's own: N'..' literals, [names], dbo./master.. prefixes,
