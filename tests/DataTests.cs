@@ -120,7 +120,7 @@ namespace DSM.Tests
             Assert.Equal("Weighing", added.ModelType);
             Assert.Equal("Cfg" + key, added.ModelConfigurationWeighingData.Configuration);
             Assert.True(added.DataIsNew);
-            ConfigurationWeighing shown = DeviceDAO.GetCofigurationWeighing(added, true);
+            ConfigurationWeighing shown = DeviceDAO.GetConfigurationWeighing(added, true);
             Assert.Equal(6000m, shown.Capacity1);
             Assert.Equal(0.5m, shown.e1);
             Assert.Equal("II", shown.Class);
@@ -213,7 +213,7 @@ namespace DSM.Tests
             Assert.Null(DeviceDAO.GetConfigurations("Model" + key));
             Assert.Equal(0, DataAccessUtilities.Fill("select ConfigurationID from Sensitivity where ConfigurationID = @id;", "@id", configurationID).Rows.Count);
             // A device of the model keeps its own values, but there is no configuration left to show.
-            Assert.Null(DeviceDAO.GetCofigurationWeighing(device, true));
+            Assert.Null(DeviceDAO.GetConfigurationWeighing(device, true));
         }
     }
 }

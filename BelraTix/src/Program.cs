@@ -89,8 +89,8 @@ namespace BelraTix
 
             // Send a message to the system tray app to open up the GUI
             MessageQueue messageQueue = new MessageQueue(Utilities.ConfigurationData.requestQueue);
-            // The label "ShowGUI" and body 4 are what the tray app's queue reader receives.
-            messageQueue.Send(4, "ShowGUI");
+            // The label "ShowGUI" and body ShowGUI (an Int32) are what the tray app's queue reader receives.
+            messageQueue.Send((int)Utilities.DSMQueueTasks.ShowGUI, "ShowGUI");
         }
 
         /// <summary>

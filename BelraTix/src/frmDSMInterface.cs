@@ -1403,7 +1403,7 @@ namespace BelraTix
             {
                 if (!PatchDeployment.IsSTReadyForPatch(ServiceTool))
                 {
-                    string reason = PatchDeployment.GetServiceToolPathReason(ServiceTool);
+                    string reason = PatchDeployment.GetServiceToolPatchReason(ServiceTool);
                     if (reason != null && reason.Length > 0)
                     {
                         MessageBox.Show( "A patch is available, but will not be applied for the following reason: " + reason );

@@ -26,11 +26,6 @@ namespace BelraTix.Agent_Workflow
         public SetProgressDelegate SetProgress;
 
         public delegate void FilesDownloadedDelegate();
-        /// <summary>
-        /// The field types are crossed over: NewsFilesDownloaded is typed with the files delegate
-        /// and FilesDownloaded with the news delegate. Both have the same signature, so the
-        /// FileTransfer delegates still wrap their Invoke methods.
-        /// </summary>
         public NewsFilesDownloadedDelegate NewsFilesDownloaded;
 
         public delegate void NewsFilesDownloadedDelegate();
@@ -224,7 +219,7 @@ namespace BelraTix.Agent_Workflow
         }
 
         // Timeout timer for all transfers
-        private void TransferTimeOutExpired(object something)
+        private void TransferTimeOutExpired(object state)
         {
             DSMTransferUtilities.TimeoutExpired = true;
         }

@@ -40,13 +40,13 @@ namespace BelraTix.Data_Classes
                 deviceList = new List<Device>();
                 foreach (DataRow deviceRow in deviceTable.Rows)
                 {
-                    Device devicey = new Device();
-                    devicey.SerialNumber = deviceRow["SerialNumber"].ToString();
-		            devicey.ModelName = deviceRow["ModelName"].ToString();
-                    devicey.ModelType = deviceRow["ModelType"].ToString();
-                    devicey.CustomerID = deviceRow["CustomerID"].ToString();
-                    devicey.Description = Utilities.ConvertNullableToString(deviceRow["Description"], false);
-                    devicey.AssetNumber = Utilities.ConvertNullableToString(deviceRow["AssetNumber"], false);
+                    Device device = new Device();
+                    device.SerialNumber = deviceRow["SerialNumber"].ToString();
+		            device.ModelName = deviceRow["ModelName"].ToString();
+                    device.ModelType = deviceRow["ModelType"].ToString();
+                    device.CustomerID = deviceRow["CustomerID"].ToString();
+                    device.Description = Utilities.ConvertNullableToString(deviceRow["Description"], false);
+                    device.AssetNumber = Utilities.ConvertNullableToString(deviceRow["AssetNumber"], false);
 
 		    // If the Configuration field is null then generc configuration data exists and cannot
 		    // be displayed on the Service Tool Console.  This is OK however as generic configuration
@@ -57,14 +57,14 @@ namespace BelraTix.Data_Classes
                     // Update and Add then write null for ConfigurationID_Weighing.
                     if (configurationString != null)
 		    {
-		        devicey.ModelConfigurationWeighingData = new ModelConfigurationWeighingKeyFields();
-		      	devicey.ModelConfigurationWeighingData.Configuration = configurationString;
-		      	// The configuration takes the device's ModelName so that GetCofigurationWeighing
+		        device.ModelConfigurationWeighingData = new ModelConfigurationWeighingKeyFields();
+		      	device.ModelConfigurationWeighingData.Configuration = configurationString;
+		      	// The configuration takes the device's ModelName so that GetConfigurationWeighing
 		      	// can look up the row by ModelName and Configuration.
-		      	devicey.ModelConfigurationWeighingData.ModelName = devicey.ModelName;
+		      	device.ModelConfigurationWeighingData.ModelName = device.ModelName;
 		    }
 
-                    deviceList.Add(devicey);
+                    deviceList.Add(device);
                 }
             }
             return deviceList;
@@ -81,7 +81,7 @@ namespace BelraTix.Data_Classes
         /// Configuration_Weighing row matches. Requires device.ModelConfigurationWeighingData to be
         /// non-null.
         /// </summary>
-        internal static ConfigurationWeighing GetCofigurationWeighing(
+        internal static ConfigurationWeighing GetConfigurationWeighing(
 	    Device device, bool UseDeviceConfiguration)
 	{
 	    ConfigurationWeighing configWeighing = null;
@@ -385,7 +385,7 @@ namespace BelraTix.Data_Classes
 		{
 			// SQL needs '.' as the decimal point. The value is formatted in the current culture
 			// and its separator is replaced, so 1,5 under a German culture is written as 1.5.
-			string updateDeviceCommand =
+			string updateConfigurationCommand =
 				"update DeviceConfiguration_Weighing set e1 = "
 				+ (device.DeviceConfigurationWeighingData.e1 == null ?
 				"null" : device.DeviceConfigurationWeighingData.e1.Value.ToString().Replace(
@@ -411,13 +411,13 @@ namespace BelraTix.Data_Classes
 				+ SqlParser.Encode(device.SerialNumber)
 				+ "';";
 			deviceConfigurationWeighingDataAdapter =
-				new SqlDataAdapter(updateDeviceCommand, Utilities.ConfigurationData.DSMConnectionString);
+				new SqlDataAdapter(updateConfigurationCommand, Utilities.ConfigurationData.DSMConnectionString);
 			deviceConfigurationWeighingTable = new DataTable();
 			deviceConfigurationWeighingDataAdapter.Fill(deviceConfigurationWeighingTable);
 		}
 		else
 		{
-			string addDeviceCommand =
+			string addConfigurationCommand =
 				"insert into DeviceConfiguration_Weighing (CustomerID, SerialNumber, e1, e2, e3, e4, Class)"
 				+ " values('"
 				+ SqlParser.Encode(device.CustomerID)
@@ -444,7 +444,7 @@ namespace BelraTix.Data_Classes
 				"null" : "'" + SqlParser.Encode(device.DeviceConfigurationWeighingData.Class) + "'")
 				+ ");";
 			deviceConfigurationWeighingDataAdapter =
-				new SqlDataAdapter(addDeviceCommand, Utilities.ConfigurationData.DSMConnectionString);
+				new SqlDataAdapter(addConfigurationCommand, Utilities.ConfigurationData.DSMConnectionString);
 			deviceConfigurationWeighingTable = new DataTable();
 			deviceConfigurationWeighingDataAdapter.Fill(deviceConfigurationWeighingTable);
 		}

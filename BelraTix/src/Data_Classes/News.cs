@@ -38,15 +38,15 @@ namespace BelraTix.Data_Classes
             {
                 Adapter.SelectCommand.Parameters.AddWithValue("@serviceTool", serviceTool ?? String.Empty);
             }
-            DataTable rows = new DataTable();
-            Adapter.Fill(rows);
+            DataTable newsTable = new DataTable();
+            Adapter.Fill(newsTable);
 
             // An empty result returns null, not an empty list, so callers must check for null.
-            if (rows.Rows.Count > 0)
+            if (newsTable.Rows.Count > 0)
             {
                 newsList = new List<News>();
                 
-                foreach (DataRow row in rows.Rows)
+                foreach (DataRow row in newsTable.Rows)
                 {
                     News newsItem = new News();
 
@@ -61,10 +61,10 @@ namespace BelraTix.Data_Classes
 
                     // Each item's full path is STM path, then service tool, then the row's
                     // FilePath and FileName, e.g. root\ToolA\news\a.pdf.
-                    String removeServiceTool = System.IO.Path.Combine(Utilities.GetSTMPath(), newsItem.ServiceTool);
-                    String removeNewsFiles = System.IO.Path.Combine(filePath, fileName);
+                    String serviceToolFolder = System.IO.Path.Combine(Utilities.GetSTMPath(), newsItem.ServiceTool);
+                    String relativeFilePath = System.IO.Path.Combine(filePath, fileName);
 
-                    newsItem.FilePath = System.IO.Path.Combine(removeServiceTool, removeNewsFiles);
+                    newsItem.FilePath = System.IO.Path.Combine(serviceToolFolder, relativeFilePath);
                     
                     newsList.Add(newsItem);
                 }

@@ -303,8 +303,7 @@ namespace BelraTix.File_Transfer
 
         private BelraTix.DSMServer.FileInformation GetOutOfSequenceFile(int sequenceNumber)
         {
-            BelraTix.DSMServer.FileInformation file = Agent_Workflow.DSMTransferUtilities.fileTransferService.GetFileBySequenceNumber(sequenceNumber);
-            return file;
+            return Agent_Workflow.DSMTransferUtilities.fileTransferService.GetFileBySequenceNumber(sequenceNumber);
         }
         
         /// <summary>
@@ -400,8 +399,8 @@ namespace BelraTix.File_Transfer
             //if the current file is not an on demand file.
             if (!_currentFile.onDemand)
             {
-                string stmPath = System.IO.Path.Combine(DSMUtilities.Utilities.ConfigurationData.STMPath, _currentFile.serviceTool);
-                string localPath = System.IO.Path.Combine(stmPath, _currentFile.relativePath);
+                string toolFolder = System.IO.Path.Combine(DSMUtilities.Utilities.ConfigurationData.STMPath, _currentFile.serviceTool);
+                string localPath = System.IO.Path.Combine(toolFolder, _currentFile.relativePath);
                 localFile = System.IO.Path.Combine(localPath, _currentFile.fileName);
             }
             else
@@ -436,7 +435,7 @@ namespace BelraTix.File_Transfer
 
         private void UploadCurrentFile()
         {
-            Uri serverPath = new Uri(DSMUtilities.Utilities.ConfigurationData.FileUploadSite);
+            Uri uploadUri = new Uri(DSMUtilities.Utilities.ConfigurationData.FileUploadSite);
             NameValueCollection nvc = new NameValueCollection();
             
             // The server reads the target folder from the query string, not from the request body.
@@ -450,7 +449,7 @@ namespace BelraTix.File_Transfer
 
             //set file transfer timeout
             _fileTimeoutTimer = new System.Threading.Timer(timerDelegate, true, timerPeriod, Timeout.Infinite);
-            Agent_Workflow.DSMTransferUtilities.myClient.UploadFileAsync(serverPath, _currentFile.localPath);
+            Agent_Workflow.DSMTransferUtilities.myClient.UploadFileAsync(uploadUri, _currentFile.localPath);
         }
         
         void myClient_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
@@ -998,7 +997,7 @@ namespace BelraTix.File_Transfer
         /// Runs on a thread-pool thread. Setting the flag stops the chain after the cancelled
         /// transfer's completion handler runs; CancelAsync makes that handler run with an error.
         /// </summary>
-        private void TransferTimeOutExpired(object isDownload)
+        private void TransferTimeOutExpired(object state)
         {
             Agent_Workflow.DSMTransferUtilities.TimeoutExpired = true;
             Agent_Workflow.DSMTransferUtilities.myClient.CancelAsync();

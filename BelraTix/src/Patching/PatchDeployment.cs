@@ -188,7 +188,7 @@ namespace BelraTix.Patching
             return retValue;
         }
 
-        internal static string GetServiceToolPathReason(string ServiceTool)
+        internal static string GetServiceToolPatchReason(string ServiceTool)
         {
             //return value
             string retValue = null;//setting to null at beginning - calling routine can more easily determine if there is a message if retValue is null

@@ -158,7 +158,7 @@ namespace BelraTix.Popups
         /// </summary>
         private void PopulateConfigurationFields(DSMInterface.Device device)
         {
-            ConfigurationWeighing data = DeviceDAO.GetCofigurationWeighing(device, true);
+            ConfigurationWeighing data = DeviceDAO.GetConfigurationWeighing(device, true);
             // No configuration of the model matches (it was deleted or renamed), so there is
             // nothing to show.
             if (data == null)
@@ -799,8 +799,7 @@ namespace BelraTix.Popups
             #endregion
             // In the new-device constructor _modelType is still empty here, so the list is
             // requested for an empty type until a radio button is checked.
-            List<string> Manufacturers = ARM.GetManufacturerList(_modelType);
-            ddlManufacturer.DataSource = Manufacturers;
+            ddlManufacturer.DataSource = ARM.GetManufacturerList(_modelType);
             PopulateModels(_modelType, ddlManufacturer.Text);
             PopulateConfigurations(ddlModelName.Text);
 
@@ -831,11 +830,11 @@ namespace BelraTix.Popups
         private void PopulateManufacturers(string modelType)
         {
             #region Manufacturers
-            List<string> manu = ARM.GetManufacturerList(_modelType);
+            List<string> manufacturers = ARM.GetManufacturerList(_modelType);
             // DataSource is cleared first so the combo rebinds even when the new list compares
             // equal to the old one.
             ddlManufacturer.DataSource = null;
-            ddlManufacturer.DataSource = manu;
+            ddlManufacturer.DataSource = manufacturers;
             #endregion
         }
 

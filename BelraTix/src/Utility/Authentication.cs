@@ -12,24 +12,23 @@ namespace BelraTix.Utility
         {
 
             String value = Utilities.GetUserAttribute(userName, "DSM", "AutoConnect");
-            Boolean option;
+            Boolean autoConnect;
             // A missing or unparsable attribute turns auto-connect on.
-            if (!Boolean.TryParse(value, out option))
+            if (!Boolean.TryParse(value, out autoConnect))
             {
                 // an error occurred - default to true
-                option = true;
+                autoConnect = true;
             }
 
-            return option;
+            return autoConnect;
         }
 
         /// <summary>
-        /// Despite the variable name, true means the user is still within the period and needs no
-        /// re-authentication.
+        /// True means the user is still within the period and needs no re-authentication.
         /// </summary>
         public static Boolean CheckAuthenticationPeriod(String userName)
         {
-            Boolean expired = false;
+            Boolean withinPeriod = false;
 
             // An empty name or no stored authentication date returns false.
             if (userName.Length > 0)
@@ -46,15 +45,15 @@ namespace BelraTix.Utility
 
                     if (authenticationPeriod == -1)
                         // infinite use - no need to authenticate
-                        expired = true;
+                        withinPeriod = true;
 
                     else if (difference.Days < authenticationPeriod)
-                        expired = true;
+                        withinPeriod = true;
                 }
             }
 
 
-            return expired;
+            return withinPeriod;
         }
 
         public static int GetPastDueUses(String userName)

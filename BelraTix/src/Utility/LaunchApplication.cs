@@ -63,15 +63,15 @@ namespace BelraTix.Utility
         public void DownloadAndRunInstallationPackage(String installationPath)
         {
             String installerFile = (Path.Combine( Utilities.GetSetupDirectory(), Path.GetFileName(installationPath)));
-            WebClient dGameClient = new WebClient();
+            WebClient installerClient = new WebClient();
 
             //Attach Events
-                dGameClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler( Installer_DownloadProgressChanged );
-                dGameClient.DownloadFileCompleted += new AsyncCompletedEventHandler( Installer_DownloadFileCompleted );
-                Uri downloadGameFileURI = new Uri(installationPath);
+                installerClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler( Installer_DownloadProgressChanged );
+                installerClient.DownloadFileCompleted += new AsyncCompletedEventHandler( Installer_DownloadFileCompleted );
+                Uri installerUri = new Uri(installationPath);
 
                 _installationFile = installerFile;
-                dGameClient.DownloadFileAsync(downloadGameFileURI, installerFile);
+                installerClient.DownloadFileAsync(installerUri, installerFile);
             
         }
 
@@ -80,7 +80,7 @@ namespace BelraTix.Utility
         public string ServiceTool = "";
 
         /// <summary>
-        /// Handles the Installer_DownloadFileCompleted event of the dGameClient control.
+        /// Handles the Installer_DownloadFileCompleted event of the installerClient control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="DownloadFileCompletedEventArgs"/> instance containing the event data.</param>

@@ -34,7 +34,7 @@ namespace BelraTix.Utility
             {
                 try
                 {
-                    MessageQueue myQueue = null;
+                    MessageQueue requestQueue = null;
 
                     // this may take several seconds to open queue maximum 10 seconds
                     int retryCount = 0;
@@ -49,13 +49,13 @@ namespace BelraTix.Utility
                             {
                                 MessageQueue.Create(DSMUtilities.Utilities.ConfigurationData.requestQueue);
                             }
-                            myQueue = new MessageQueue(DSMUtilities.Utilities.ConfigurationData.requestQueue);
+                            requestQueue = new MessageQueue(DSMUtilities.Utilities.ConfigurationData.requestQueue);
                             successfulQueueOpen = true;
                         }
                         catch (InvalidOperationException)
                         {
                             // An InvalidOperationException shows a popup and sets
-                            // successfulQueueOpen, which only ends the retry loop. myQueue stays
+                            // successfulQueueOpen, which only ends the retry loop. requestQueue stays
                             // null, so the method returns.
                             DisplayPopupMessage(TranslationSupport.getText("MSGBOX_MSMQ_HEADER"), TranslationSupport.getText("MSGBOX_MSMQ_TEXT"));
                             successfulQueueOpen = true;
@@ -75,7 +75,7 @@ namespace BelraTix.Utility
                     }
 
                     // this means we have had issues opening the queue and timed out, just return from function
-                    if (myQueue == null)
+                    if (requestQueue == null)
                     {
                         return;
                     }
@@ -83,71 +83,70 @@ namespace BelraTix.Utility
                     // peek at messages in the queue
                     while (true)
                     {
-                        System.Messaging.Message obj;
-                        System.Messaging.Message messageResponse; 
+                        System.Messaging.Message peekedMessage;
+                        System.Messaging.Message receivedMessage; 
                         bool isFileDownload = false;
 
                         try
                         {
                             // get the message header to see what type of object it is, but dont remove it from the queue
-                            obj = myQueue.Peek(new TimeSpan(0, 0, 10));
+                            peekedMessage = requestQueue.Peek(new TimeSpan(0, 0, 10));
 
                             // The label is peeked first so that the formatter matches the body
                             // type before Receive takes the message. DownloadFile bodies are
                             // MSMQFileData, and every other label is read as an Int32.
-                            switch (obj.Label)
+                            switch (peekedMessage.Label)
                             {
                                 case "DownloadFile":
-                                    DSMUtilities.Utilities.MSMQFileData retrieveFileData = new DSMUtilities.Utilities.MSMQFileData();
-                                    myQueue.Formatter = new XmlMessageFormatter(new Type[] { retrieveFileData.GetType() });
+                                    requestQueue.Formatter = new XmlMessageFormatter(new Type[] { typeof(DSMUtilities.Utilities.MSMQFileData) });
                                     isFileDownload = true;
                                     break;
                                 default:
-                                    myQueue.Formatter = new XmlMessageFormatter(new Type[] { Type.GetType("System.Int32") });
+                                    requestQueue.Formatter = new XmlMessageFormatter(new Type[] { Type.GetType("System.Int32") });
                                     break;
                             }
 
                             // now receive the message we have allready determined exists in the queue
-                            messageResponse = myQueue.Receive();
+                            receivedMessage = requestQueue.Receive();
                         }
                         catch (MessageQueueException)
                         {
                             // A peek timeout after 10 seconds with no message ends up here, and
                             // the loop simply polls again.
-                            messageResponse = null;
+                            receivedMessage = null;
                         }
 
                         // if we have a null message or this is a file download, the messages will not take the standard formatting
-                        if (messageResponse != null && !isFileDownload)
+                        if (receivedMessage != null && !isFileDownload)
                         {
                             // check to see what type of message we have received
-                            int messageType = System.Convert.ToInt32(messageResponse.Body);
-                            // Message types: 1 sends status, 2 starts polling, and 4 shows the
-                            // GUI. Any other value is received and dropped.
+                            int messageType = System.Convert.ToInt32(receivedMessage.Body);
+                            // Message types: GetConnectionStatus sends status, StartDSMPollingService
+                            // starts polling, and ShowGUI shows the GUI. Any other value is received and dropped.
                             switch (messageType)
                             {
                                 // a status message is requested (if agent is running)
-                                case 1:
+                                case (int)DSMUtilities.Utilities.DSMQueueTasks.GetConnectionStatus:
                                     SendStatus();
                                     break;
 
                                 // a service request to start polling service is received
-                                case 2:
+                                case (int)DSMUtilities.Utilities.DSMQueueTasks.StartDSMPollingService:
                                     StartPollingService();
                                     break;
 
                                 // a request to show the GUI is received
-                                case 4:
+                                case (int)DSMUtilities.Utilities.DSMQueueTasks.ShowGUI:
                                     ShowGUI();
                                     break;
                                 default:
                                     break;
                             }
                         }
-                        else if (messageResponse != null)
+                        else if (receivedMessage != null)
                         {
                             // file download has been requested
-                            DSMUtilities.Utilities.MSMQFileData retrieveFileData = (DSMUtilities.Utilities.MSMQFileData)messageResponse.Body;
+                            DSMUtilities.Utilities.MSMQFileData retrieveFileData = (DSMUtilities.Utilities.MSMQFileData)receivedMessage.Body;
 
                             // The request is acknowledged before the download runs, so "success"
                             // means the request was accepted, not that the file was downloaded.
@@ -175,10 +174,10 @@ namespace BelraTix.Utility
                 {
                     MessageQueue.Create(DSMUtilities.Utilities.ConfigurationData.responseQueue);
                 }
-                MessageQueue boundaryMonitorQueue = new MessageQueue(DSMUtilities.Utilities.ConfigurationData.responseQueue);
+                MessageQueue responseQueue = new MessageQueue(DSMUtilities.Utilities.ConfigurationData.responseQueue);
 
-                boundaryMonitorQueue.Send(messageBody, messageHeader);
-                boundaryMonitorQueue.Dispose();
+                responseQueue.Send(messageBody, messageHeader);
+                responseQueue.Dispose();
             }
         }
 }
