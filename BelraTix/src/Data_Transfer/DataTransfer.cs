@@ -22,7 +22,7 @@ using DSMUtilities;
         static string _lastDataWithError = "";
 
         private System.Threading.TimerCallback timerDelegate = null;
-        private System.Threading.Timer whirlygigTimer = null;
+        private System.Threading.Timer progressTimer = null;
 
         /// <summary>
         /// method to download all 
@@ -135,7 +135,7 @@ using DSMUtilities;
             finally
             {
                 // A per-table step that threw has skipped its own Dispose of the progress timer.
-                whirlygigTimer?.Dispose();
+                progressTimer?.Dispose();
                 BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
             }
         }
@@ -206,7 +206,7 @@ using DSMUtilities;
                 }
                 finally
                 {
-                    whirlygigTimer?.Dispose();
+                    progressTimer?.Dispose();
                     BelraTix.Agent_Workflow.DSMTransferUtilities.ExclusiveDL.Release();
                 }
        }
@@ -220,7 +220,7 @@ using DSMUtilities;
             // A new 50 ms timer drives UpdateUIProgress for this table and is disposed at the end
             // of the method. An exception thrown inside the method skips that Dispose, and the
             // caller's finally block disposes the timer instead.
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -315,7 +315,7 @@ using DSMUtilities;
                     _currentCount = i + 1;
                 }
             }
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ using DSMUtilities;
         /// </summary>
         private void DownloadCustomerData()
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -433,7 +433,7 @@ using DSMUtilities;
                 }
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -441,7 +441,7 @@ using DSMUtilities;
         /// </summary>
         private void DownloadModelData()
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -549,7 +549,7 @@ using DSMUtilities;
                 }
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -557,7 +557,7 @@ using DSMUtilities;
         /// </summary>
         private void DownloadDeviceData()
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -627,13 +627,13 @@ using DSMUtilities;
                     else
                     {
                         // convert to DSM object
-                        DSMInterface.Device mod = DataTransferUtilities.Transform(dev);
+                        DSMInterface.Device device = DataTransferUtilities.Transform(dev);
 
                         //find differences and write them to the activity log after the save.
                          DataTransferUtilities.GetDeviceDifferences(dev);
                         try
                         {
-                            mod.AddUpdate();
+                            device.AddUpdate();
                         }
                         catch (Exception e)
                         {
@@ -658,7 +658,7 @@ using DSMUtilities;
                     _currentCount = i + 1;
                 }
             }
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -669,7 +669,7 @@ using DSMUtilities;
         /// </param>
         private void UploadManufacturerData(string technicianID)
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -726,7 +726,7 @@ using DSMUtilities;
 
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -737,7 +737,7 @@ using DSMUtilities;
         /// </param>
         private void UploadCustomerData(string technicianID)
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -790,7 +790,7 @@ using DSMUtilities;
 
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -801,7 +801,7 @@ using DSMUtilities;
         /// </param>
         private void UploadModelData(string technicianID)
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -855,7 +855,7 @@ using DSMUtilities;
 
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         /// <summary>
@@ -865,8 +865,7 @@ using DSMUtilities;
         /// </summary>
         private bool ContinueTransfers()
         {
-            bool cont = !BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.TimeoutExpired == false;
-            return cont;
+            return !BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost && BelraTix.Agent_Workflow.DSMTransferUtilities.FileRequest == false && BelraTix.Agent_Workflow.DSMTransferUtilities.TimeoutExpired == false;
         }
 
         /// <summary>
@@ -877,7 +876,7 @@ using DSMUtilities;
         /// </param>
         private void UploadDeviceData(string technicianID)
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -936,12 +935,12 @@ using DSMUtilities;
 
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
         private void UploadActivityLogData(string technicianID)
         {
-            whirlygigTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
+            progressTimer = new System.Threading.Timer(this.timerDelegate, null, timerPeriod, timerPeriod);
             _currentMessage = "";
             _currentCount = 0;
             _currentTotal = 0;
@@ -973,9 +972,8 @@ using DSMUtilities;
                     {
                         BelraTix.Agent_Workflow.DSMTransferUtilities.dataTransferService.SendActivityLog(technicianID, act);
                     }
-                    catch (System.Net.WebException ex)
+                    catch (System.Net.WebException)
                     {
-                        string retVal = ex.ToString();
                         // tell the transfer functions to stop
                         _uploadError = true;
                         BelraTix.Agent_Workflow.DSMTransferUtilities.ConnectionLost = true;
@@ -1000,10 +998,10 @@ using DSMUtilities;
                 }
             }
 
-            whirlygigTimer.Dispose();
+            progressTimer.Dispose();
         }
 
-        private void UpdateUIProgress(object something)
+        private void UpdateUIProgress(object state)
         {
             // This runs on a thread pool timer thread while the transfer thread keeps writing
             // these fields. Copying them first keeps the message, count and percent consistent

@@ -840,14 +840,14 @@ namespace BelraTix.Data_Transfer
 		/// </summary>
 		private static void SaveDataChangeHistory(string dataType, string message, string keyField)
 		{
-			string updateNode = "insert into DataChangeHistory(DataType, Message, TimeStamp, KeyFieldValue) values(@DataType, @Message, GetDate(), @KeyFieldValue);";
+			string insertExpression = "insert into DataChangeHistory(DataType, Message, TimeStamp, KeyFieldValue) values(@DataType, @Message, GetDate(), @KeyFieldValue);";
 
-		SqlDataAdapter dataadapter = new SqlDataAdapter(updateNode, DSMUtilities.Utilities.ConfigurationData.DSMConnectionString);
+		SqlDataAdapter dataadapter = new SqlDataAdapter(insertExpression, DSMUtilities.Utilities.ConfigurationData.DSMConnectionString);
 		dataadapter.SelectCommand.Parameters.AddWithValue("@DataType", (object)dataType ?? string.Empty);
 		dataadapter.SelectCommand.Parameters.AddWithValue("@Message", (object)message ?? string.Empty);
 		dataadapter.SelectCommand.Parameters.AddWithValue("@KeyFieldValue", (object)keyField ?? string.Empty);
-		DataTable DataTable = new DataTable();
-		dataadapter.Fill(DataTable);
+		DataTable dataTable = new DataTable();
+		dataadapter.Fill(dataTable);
 
 	}
 
