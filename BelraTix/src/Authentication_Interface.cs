@@ -254,15 +254,12 @@ namespace BelraTix
         private string TranslateServerErrorMessage(String serverErrorMessage)
         {
             String strMessageSuffix;
-            String strTranslation;
 
             // Split always yields at least one element, so index 0 is valid even with no colon.
             // "LOCKED: too many tries" gives the key "AUTH_MESSAGE_LOCKED"; a message with no
             // colon uses the whole text as the suffix.
             strMessageSuffix = serverErrorMessage.Split(':')[0];
-            strTranslation = TranslationSupport.getText("AUTH_MESSAGE_" + strMessageSuffix);
-
-            return strTranslation;
+            return TranslationSupport.getText("AUTH_MESSAGE_" + strMessageSuffix);
         }
 
         /************************************************************************

@@ -91,7 +91,7 @@ namespace BelraTix
             this.grdCustomers.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.grdCustomers_ColumnHeaderMouseClick);
             this.grdCustomers.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.grdCustomers_MouseDoubleClick);
             this.grdCustomers.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.grdCustomers_CellEndEdit);
-            this.grdCustomers.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dataGridView1_EditingControlShowing);
+            this.grdCustomers.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.grdCustomers_EditingControlShowing);
             this.grdCustomers.CurrentCellChanged += new System.EventHandler(this.grdCustomers_CurrentCellChanged);
             this.grdCustomers.KeyDown += new System.Windows.Forms.KeyEventHandler(this.grdCustomers_KeyPress);
             this.grdCustomers.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.grdCustomers_DataBindingComplete);
@@ -203,9 +203,9 @@ namespace BelraTix
             // UpdateGridUI, so rebinding the grid cannot re-enter the filter logic mid-load.
             grdCustomers.CellEndEdit -= new DataGridViewCellEventHandler(grdCustomers_CellEndEdit);
             grdCustomers.CurrentCellChanged -= new System.EventHandler(grdCustomers_CurrentCellChanged);
-            System.Threading.Thread bw = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(PopulateGridInBackground));
-            bw.IsBackground = true;
-            bw.Start(filter);
+            System.Threading.Thread loadThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(PopulateGridInBackground));
+            loadThread.IsBackground = true;
+            loadThread.Start(filter);
         }
 
         private void UpdateGridUI(DataTable dt)
@@ -238,8 +238,8 @@ namespace BelraTix
             // One-shot timer: if the query finishes within 400 ms it is disposed before firing and
             // the busy panel never shows.
             System.Threading.Timer showtimer = new System.Threading.Timer(showCallback, null, 400, System.Threading.Timeout.Infinite);
-            string[] x = (string[]) filter;
-            List<Customer> customers = _customerData.GetFilteredCustomerData(x);
+            string[] filterValues = (string[]) filter;
+            List<Customer> customers = _customerData.GetFilteredCustomerData(filterValues);
 
             DataTable dt = new DataTable();
 
@@ -269,19 +269,18 @@ namespace BelraTix
             System.Threading.ManualResetEvent showDone = new System.Threading.ManualResetEvent(false);
             showtimer.Dispose(showDone);
             showDone.WaitOne();
-            UpdateDataGridDelegate ug = new UpdateDataGridDelegate(UpdateGridUI);
             // DataTable is built off the UI thread; binding it must be marshalled back through
             // Invoke.
-            this.Invoke(ug, new object[] { dt });
+            this.Invoke(new UpdateDataGridDelegate(UpdateGridUI), new object[] { dt });
         }
 
         /// <summary>
-        /// Private::dataGridView1_EditingControlShowing
+        /// Private::grdCustomers_EditingControlShowing
         /// Validate user edit/selection
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void dataGridView1_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        private void grdCustomers_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             // Row 0 is the filter row and the only editable row; data rows are made read-only when
             // an edit is attempted on them.
@@ -425,10 +424,9 @@ namespace BelraTix
 
         private void ShowWaitPanel(object something)
         {
-            GenericDelegate sWP = new GenericDelegate(ShowWaitPanelUIThread);
             // Called on a thread-pool timer thread, so the panel change is marshalled to the UI
             // thread.
-            this.Invoke(sWP, new object[] { null } );
+            this.Invoke(new GenericDelegate(ShowWaitPanelUIThread), new object[] { null } );
         }
 
         private void ShowWaitPanelUIThread( object something )

@@ -16,7 +16,7 @@ namespace BelraTix
         /// <summary>
         /// The DataType values of DataChangeHistory, in the order of the data type list.
         /// </summary>
-        private static readonly string[] _views = new string[] { "Customer", "Device", "Model" };
+        private static readonly string[] _dataTypes = new string[] { "Customer", "Device", "Model" };
         /// <summary>
         /// The key column's header for each data type, in the same order.
         /// </summary>
@@ -253,7 +253,7 @@ namespace BelraTix
             DateTime startDate = dtpStartDate.Checked ? dtpStartDate.Value.Date : DateTime.MinValue;
             DateTime endDate = dtpEndDate.Checked ? dtpEndDate.Value.Date : DateTime.MinValue;
 
-            DataTable changes = DataChangeViewDAO.GetChanges(_views[ddlDataType.SelectedIndex], startDate, endDate,
+            DataTable changes = DataChangeViewDAO.GetChanges(_dataTypes[ddlDataType.SelectedIndex], startDate, endDate,
                 txtFilter.Text.Trim(), lblFilter.Text);
             changes.DefaultView.Sort = "Date DESC";
             grdChanges.DataSource = changes;

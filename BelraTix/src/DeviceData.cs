@@ -46,16 +46,16 @@ namespace BelraTix
                 return data;
             }
 
-            List<Device> sortedData = null;
+            List<Device> filteredData = null;
 
             // Check the entire filter for an empty filter.  If so, just return the default list.
             bool emptyFilter = true;
             // The Index slot holds "1" by default, so a cleared filter array from the viewer is
             // not treated as empty here; it passes the prefix checks anyway, since all text slots
             // are empty.
-            foreach (string x in filter)
+            foreach (string filterValue in filter)
             {
-                if (x != "")
+                if (filterValue != "")
                 {
                     emptyFilter = false;
                     break;
@@ -78,74 +78,74 @@ namespace BelraTix
             // match is a case-insensitive prefix match, so "ab" matches "ABC123" and not "XABC".
             if (serialNumber != "" && data.Count > 0)
             {
-                sortedData = new List<Device>();
-                foreach (Device x in data)
+                filteredData = new List<Device>();
+                foreach (Device device in data)
                 {
                     // A device with a null value in a filtered field would throw here; only
                     // configuration is checked for null.
-                    if (x.SerialNumber.StartsWith(serialNumber, StringComparison.OrdinalIgnoreCase))
-                        sortedData.Add(x);
+                    if (device.SerialNumber.StartsWith(serialNumber, StringComparison.OrdinalIgnoreCase))
+                        filteredData.Add(device);
                 }
-                data = sortedData;
+                data = filteredData;
             }
 
             if (modelName != "" && data.Count > 0)
             {
-                sortedData = new List<Device>();
-                foreach (Device x in data)
+                filteredData = new List<Device>();
+                foreach (Device device in data)
                 {
-                    if (x.ModelName.StartsWith(modelName, StringComparison.OrdinalIgnoreCase))
-                        sortedData.Add(x);
+                    if (device.ModelName.StartsWith(modelName, StringComparison.OrdinalIgnoreCase))
+                        filteredData.Add(device);
                 }
-                data = sortedData;
+                data = filteredData;
             }
 
             if (customerID != "" && data.Count > 0)
             {
-                sortedData = new List<Device>();
-                foreach (Device x in data)
+                filteredData = new List<Device>();
+                foreach (Device device in data)
                 {
-                    if (x.CustomerID.StartsWith(customerID, StringComparison.OrdinalIgnoreCase))
-                        sortedData.Add(x);
+                    if (device.CustomerID.StartsWith(customerID, StringComparison.OrdinalIgnoreCase))
+                        filteredData.Add(device);
                 }
-                data = sortedData;
+                data = filteredData;
             }
 
             if (description != "" && data.Count > 0)
             {
-                sortedData = new List<Device>();
-                foreach (Device x in data)
+                filteredData = new List<Device>();
+                foreach (Device device in data)
                 {
-                    if (x.Description.StartsWith(description, StringComparison.OrdinalIgnoreCase))
-                        sortedData.Add(x);
+                    if (device.Description.StartsWith(description, StringComparison.OrdinalIgnoreCase))
+                        filteredData.Add(device);
                 }
-                data = sortedData;
+                data = filteredData;
             }
 
             if(asset != "" && data.Count > 0)
             {
-                sortedData = new List<Device>();
-                foreach (Device x in data)
+                filteredData = new List<Device>();
+                foreach (Device device in data)
                 {
-                    if (x.AssetNumber.StartsWith(asset, StringComparison.OrdinalIgnoreCase))
-                        sortedData.Add(x);
+                    if (device.AssetNumber.StartsWith(asset, StringComparison.OrdinalIgnoreCase))
+                        filteredData.Add(device);
                 }
-                data = sortedData;
+                data = filteredData;
             }
 
             if (configuration != "" && data.Count > 0)
             {
-                sortedData = new List<Device>();
-                foreach (Device x in data)
+                filteredData = new List<Device>();
+                foreach (Device device in data)
                 {
                     // Devices without weighing data never match a configuration filter.
-                    if (x.ModelConfigurationWeighingData != null)
+                    if (device.ModelConfigurationWeighingData != null)
                     {
-                        if (x.ModelConfigurationWeighingData.Configuration.StartsWith(configuration, StringComparison.OrdinalIgnoreCase))
-                            sortedData.Add(x);
+                        if (device.ModelConfigurationWeighingData.Configuration.StartsWith(configuration, StringComparison.OrdinalIgnoreCase))
+                            filteredData.Add(device);
                     }
                 }
-                data = sortedData;
+                data = filteredData;
             }
 
             return data;

@@ -52,7 +52,7 @@ namespace BelraTix
             this.grdDevices.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.grdDevices_ColumnHeaderMouseClick);
             this.grdDevices.DoubleClick += new System.EventHandler(this.grdDevices_CurrentCellChanged);
             this.grdDevices.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.grdDevices_MouseDoubleClick);
-            this.grdDevices.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dataGridView1_EditingControlShowing);
+            this.grdDevices.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.grdDevices_EditingControlShowing);
             this.grdDevices.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.grdDevices_DataBindingComplete);
             // 
             // refreshTimer

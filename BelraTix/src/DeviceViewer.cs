@@ -18,13 +18,13 @@ namespace BelraTix
         public delegate void DeviceFilterEnabledHandler(object sender, FilterEnabledArgs args);
         public event DeviceFilterEnabledHandler UpdateFilterStatus
         {
-            add { myDelegate += value; }
-            remove { myDelegate -= value; }
+            add { _updateFilterStatus += value; }
+            remove { _updateFilterStatus -= value; }
         }
 
         private int _columnIndex = 0;
 
-        private DeviceFilterEnabledHandler myDelegate;
+        private DeviceFilterEnabledHandler _updateFilterStatus;
         /// <summary>
         /// One entry per grid column; slots 0 to 5 are the text filters and slot 6 is the hidden
         /// Index value. The "1" there makes the filter row sort above the data rows, whose Index
@@ -89,28 +89,28 @@ namespace BelraTix
 
         private void UpdateFilterButtonStatus(string[] filter)
         {
-            bool shouldEnable = true;
+            bool filterCleared = true;
             // The filter counts as cleared only when slots 0 to 5 are empty and slot 6 is still
             // "1".
             for (int i = 0; i < filter.Length; ++i)
             {
                 if (i != 6 && filter[i] != "")
                 {
-                    shouldEnable = false;
+                    filterCleared = false;
                     break;
                 }
 
                 if (i == 6 && filter[i] != "1")
                 {
-                    shouldEnable = false;
+                    filterCleared = false;
                     break;
                 }
             }
 
-            FilterEnabledArgs args = new FilterEnabledArgs(!shouldEnable);
-            // myDelegate is null until a handler subscribes to UpdateFilterStatus, so the event
+            FilterEnabledArgs args = new FilterEnabledArgs(!filterCleared);
+            // _updateFilterStatus is null until a handler subscribes to UpdateFilterStatus, so the event
             // must have a subscriber before a filter edit ends.
-            myDelegate(this, args);
+            _updateFilterStatus(this, args);
         }
 
         private void PopulateGrid()
@@ -133,11 +133,11 @@ namespace BelraTix
             grdDevices.CellEndEdit -= grdDevices_CellEndEdit;
             grdDevices.CurrentCellChanged -= grdDevices_CurrentCellChanged;
 
-            Thread MyThread = new Thread(PopulateGridInBackground);
-            MyThread.IsBackground = true;
+            Thread loadThread = new Thread(PopulateGridInBackground);
+            loadThread.IsBackground = true;
             // The filter array itself is passed, not a copy, so later edits to _filter can be seen
             // by a load still running.
-            MyThread.Start(filter);
+            loadThread.Start(filter);
         }
 
         private void UpdateGridUI(DataTable dt)
@@ -178,10 +178,10 @@ namespace BelraTix
             //Don't show this panel unless needed.
             TimerCallback showPanel = ShowWaitPanel;
             // Fires once after 400 ms; loads that finish sooner never show the wait panel.
-            System.Threading.Timer timer = new System.Threading.Timer(showPanel, null, 400, -1);
-            string[] Filter = (string[])filter;
+            System.Threading.Timer timer = new System.Threading.Timer(showPanel, null, 400, Timeout.Infinite);
+            string[] filterValues = (string[])filter;
 
-            List<Device> filteredDevices = _DeviceData.GetFilteredDeviceData(Filter);
+            List<Device> filteredDevices = _DeviceData.GetFilteredDeviceData(filterValues);
             DataTable dt = new DataTable();
             dt.Columns.Add(TranslationSupport.getText("GRID_DEVICE_SERIALNUMBER"));
             dt.Columns.Add(TranslationSupport.getText("GRID_DEVICE_NAME"));
@@ -224,7 +224,7 @@ namespace BelraTix
             this.Invoke(new UpdateDataGridDelegate(UpdateGridUI), new object[] { dt });
         }
 
-        private void dataGridView1_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        private void grdDevices_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             // Only filter-row cells can be edited; any other cell is made read-only once it tries
             // to enter edit mode.
@@ -346,10 +346,10 @@ namespace BelraTix
 
         private void grdDevices_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            string headerText = "";
+            string columnName = "";
             string direction = "";
             DataGridViewColumn column = grdDevices.Columns[e.ColumnIndex];
-            headerText = column.Name;
+            columnName = column.Name;
 
             //The grid is bound to a plain table, so the sorting is done manually on its view.
             switch (column.HeaderCell.SortGlyphDirection)
@@ -367,7 +367,7 @@ namespace BelraTix
 
             // Sorting on Index first pins the filter row, the only row with an Index value, above
             // every data row in either direction.
-            _dt.DefaultView.Sort = "Index desc, " + headerText + " " + direction;
+            _dt.DefaultView.Sort = "Index desc, " + columnName + " " + direction;
 
             grdDevices.DataSource = _dt.DefaultView;
             // Setting the glyph after rebinding keeps it from being reset; the next click on that

@@ -17,7 +17,7 @@ namespace BelraTix
     /// </summary>
     public class FileViewer : UserControl
     {
-        private delegate void del();
+        private delegate void ParameterlessDelegate();
         /// <summary>
         /// Set of (file name, service tool) pairs allowed by the current filter; null means no
         /// filter has been applied, and then no file passes.
@@ -181,10 +181,10 @@ namespace BelraTix
             string dsmDirectoryPath = Utilities.ConfigurationData.STMPath;
             SetFilters(_filterData);
 
-            DirectoryInfo directories = new DirectoryInfo(dsmDirectoryPath);
+            DirectoryInfo dsmDirectory = new DirectoryInfo(dsmDirectoryPath);
             TreeNode rootNode = new TreeNode("DSM");
             treeViewFiles.Nodes.Clear();
-            if (directories.Exists)
+            if (dsmDirectory.Exists)
             {
                 rootNode.ImageIndex = 0;
                 rootNode.SelectedImageIndex = 0;
@@ -255,7 +255,7 @@ namespace BelraTix
             // and grid may only be touched there.
             if (this.InvokeRequired)
             {
-                this.Invoke(new del(RefreshFileView));
+                this.Invoke(new ParameterlessDelegate(RefreshFileView));
             }
             else
             {
@@ -310,10 +310,10 @@ namespace BelraTix
             // "DSM\ToolA\Sub" gives "ToolA\Sub", and then "ToolA" is returned. A tool node's
             // FullPath such as "DSM\ToolA" has no further separator, so "ToolA" is returned whole.
             string curPath = folder.Substring(4);
-            int nextPath = curPath.IndexOf(@"\");
+            int separatorIndex = curPath.IndexOf(@"\");
             string serviceTool = "";
-            if (nextPath > 0)
-                serviceTool = curPath.Substring(0, nextPath);
+            if (separatorIndex > 0)
+                serviceTool = curPath.Substring(0, separatorIndex);
             else
                 serviceTool = curPath;
             return serviceTool;
@@ -426,16 +426,16 @@ namespace BelraTix
         }
 
         //Find Node Utility
-        private TreeNode FindNode(string name, TreeNode searchNode)
+        private TreeNode FindNode(string fullPath, TreeNode searchNode)
         {
             // Depth-first search that matches the node's full path and returns the hit; null if
             // nothing matches.
-            if (searchNode.FullPath == name) return searchNode;
+            if (searchNode.FullPath == fullPath) return searchNode;
 
             TreeNode rNode = null;
             foreach (TreeNode node in searchNode.Nodes)
             {
-                TreeNode nextOne = FindNode(name, node);
+                TreeNode nextOne = FindNode(fullPath, node);
                 if (nextOne != null)
                 {
                     rNode = nextOne;
@@ -479,7 +479,7 @@ namespace BelraTix
             if (File.Exists(filePath))
             {
                 ProcessStartInfo si = new ProcessStartInfo();
-                si.FileName = filePath.ToString();
+                si.FileName = filePath;
                 // Opens the file with its associated program; ErrorDialog shows the system message
                 // if no program can open it.
                 si.ErrorDialog = true;

@@ -18,7 +18,7 @@ namespace BelraTix
         private LinkLabel lblLink;
         private PictureBox imgServiceTool;
 
-        private String Path = "";
+        private String _filePath = "";
 
         private Hashtable hashServiceToolIconPaths = new Hashtable();
 
@@ -41,7 +41,7 @@ namespace BelraTix
         public void SetNewsItem(String ServiceTool, String Headline, String FilePath)
         {
             lblHeadline.Text = Headline;
-            Path = FilePath;
+            _filePath = FilePath;
 
             String strImagePath;
 
@@ -62,7 +62,7 @@ namespace BelraTix
         {
             // Invoked without a null check, so the host must assign NewsItem_Click before the link
             // can be clicked.
-            NewsItem_Click(Path);
+            NewsItem_Click(_filePath);
         }
 
         protected override void Dispose(bool disposing)

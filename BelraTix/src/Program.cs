@@ -142,11 +142,11 @@ namespace BelraTix
             System.Environment.CurrentDirectory = setupPath;
 
             // Start SQL installer
-            Process sqlInstaller = new Process();
-            sqlInstaller.EnableRaisingEvents = false;
-            sqlInstaller.StartInfo.FileName = setupPath + "\\install.bat";
-            sqlInstaller.Start();
-            sqlInstaller.WaitForExit();
+            Process databaseInstaller = new Process();
+            databaseInstaller.EnableRaisingEvents = false;
+            databaseInstaller.StartInfo.FileName = setupPath + "\\install.bat";
+            databaseInstaller.Start();
+            databaseInstaller.WaitForExit();
             // Success is judged only by the database now existing, not by the batch's exit code.
             if (ConfirmDatabaseInstallation())
             {
@@ -168,32 +168,32 @@ namespace BelraTix
         /// </summary>
         private static void RemoveInstallFiles()
         {
-            string fileToDelete = "";
-            string fileToDelete2 = "";
-            string fileToDelete3 = "";
-            fileToDelete = Path.Combine(Utilities.GetSetupDirectory(), "install.bat");
-            fileToDelete2 = Path.Combine(Utilities.GetSetupDirectory(), "DSM.bak");
-            fileToDelete3 = Path.Combine(Utilities.GetSetupDirectory(), "Populate DB Tables.sql");
-            string currentFile = fileToDelete;
+            string installBatchFile = "";
+            string databaseBackupFile = "";
+            string populateTablesScript = "";
+            installBatchFile = Path.Combine(Utilities.GetSetupDirectory(), "install.bat");
+            databaseBackupFile = Path.Combine(Utilities.GetSetupDirectory(), "DSM.bak");
+            populateTablesScript = Path.Combine(Utilities.GetSetupDirectory(), "Populate DB Tables.sql");
+            string currentFile = installBatchFile;
             try
             {
-                if (File.Exists(fileToDelete))
+                if (File.Exists(installBatchFile))
                 {
-                    TextWriter textWriter = new StreamWriter(fileToDelete);
+                    TextWriter textWriter = new StreamWriter(installBatchFile);
                     textWriter.WriteLine("0");
                     textWriter.Close();
                 }
-                currentFile = fileToDelete2;
-                if (File.Exists(fileToDelete2))
+                currentFile = databaseBackupFile;
+                if (File.Exists(databaseBackupFile))
                 {
-                    TextWriter textWriter = new StreamWriter(fileToDelete2);
+                    TextWriter textWriter = new StreamWriter(databaseBackupFile);
                     textWriter.WriteLine("0");
                     textWriter.Close();
                 }
-                currentFile = fileToDelete3;
-                if (File.Exists(fileToDelete3))
+                currentFile = populateTablesScript;
+                if (File.Exists(populateTablesScript))
                 {
-                    TextWriter textWriter = new StreamWriter(fileToDelete3);
+                    TextWriter textWriter = new StreamWriter(populateTablesScript);
                     textWriter.WriteLine("0");
                     textWriter.Close();
                 }

@@ -160,18 +160,18 @@ namespace BelraTix
 		/// <returns>The ServiceToolPaths collection created by all of the methods in the function</returns>
 		public static ServiceToolPaths Get( string technicianID )
 		{
-			ServiceToolPaths stp = new ServiceToolPaths( );
+			ServiceToolPaths paths = new ServiceToolPaths( );
 
-			stp.PopulateFromInstallationPaths( );
+			paths.PopulateFromInstallationPaths( );
 			// Must run after PopulateFromInstallationPaths: registry values only overwrite launch
 			// paths of tools already in the list, and names missing from the install script are
 			// ignored.
-			stp.UpdateLaunchPathsFromRegistry( );
+			paths.UpdateLaunchPathsFromRegistry( );
 			// Runs last so Setup flags land on the full list; it only ever sets Setup to true, so
 			// tools absent from the DRM list keep the false given at population.
-			stp.UpdateSetupStatusFromDRM( technicianID );
+			paths.UpdateSetupStatusFromDRM( technicianID );
 
-			return stp;
+			return paths;
 		}
 
 		/// <summary>

@@ -84,8 +84,8 @@ namespace BelraTix
                 }
 
                 // next connection
-                Nullable<DateTime> connectionDate = Utilities.GetLastAuthenticationDate(userName, "DSM");
-                if (connectionDate == null)
+                Nullable<DateTime> lastAuthenticationDate = Utilities.GetLastAuthenticationDate(userName, "DSM");
+                if (lastAuthenticationDate == null)
                 {
                     // With no recorded authentication, authentication is already demanded, so the
                     // next required connection is now.
@@ -101,7 +101,7 @@ namespace BelraTix
                     // The next required connection is the last DSM authentication plus the
                     // authentication period in days. For example, authenticated on the 1st with a
                     // 30-day period gives the 31st.
-                    lblNextRequiredConnectionText.Text = connectionDate.Value.AddDays(period).ToString();
+                    lblNextRequiredConnectionText.Text = lastAuthenticationDate.Value.AddDays(period).ToString();
                 }
 
                 chkAutoConnection.Enabled = true;
@@ -131,10 +131,10 @@ namespace BelraTix
 
         void chkAutoConnection_CheckedChanged(object sender, EventArgs e)
         {
-            bool select = (bool)chkAutoConnection.Checked;
+            bool autoConnect = chkAutoConnection.Checked;
             // The setting is stored as a string ("True" or "False") under the DSM AutoConnect
             // attribute for the user last passed to SetupUserSettings.
-            Utilities.UpdateUserDRMAttribute(_userName, "DSM", "AutoConnect", select.ToString());
+            Utilities.UpdateUserDRMAttribute(_userName, "DSM", "AutoConnect", autoConnect.ToString());
         }
     }
 }

@@ -57,8 +57,8 @@ namespace BelraTix
         public delegate void DisplayPopupMessageDelegate(string messageHeader, string messageBody);
         public DisplayPopupMessageDelegate DisplayPopupMessage;
         
-        public delegate void SetMinMaxStatusDelegate();
-        public  SetMinMaxStatusDelegate ToggleGUIWindow;
+        public delegate void ToggleGUIWindowDelegate();
+        public  ToggleGUIWindowDelegate ToggleGUIWindow;
 
         public delegate void ToggleAuthenticationStatusDelegate(bool authenticated);
         public ToggleAuthenticationStatusDelegate ToggleAuthenticationStatus;
@@ -149,12 +149,12 @@ namespace BelraTix
         private bool CheckSQLConnection()
         {
             bool connected = false;
-            int timeLeft = 120000;
-            int totalTimeLeft = 0;
+            int timeout = 120000;
+            int timeWaited = 0;
 
             SqlConnection connection = null;
 
-            while(!connected && totalTimeLeft < timeLeft)
+            while(!connected && timeWaited < timeout)
             {
                 try
                 {
@@ -166,7 +166,7 @@ namespace BelraTix
                 catch(Exception ex)
                 {
                     Thread.Sleep(5000);
-                    totalTimeLeft = totalTimeLeft + 5000;
+                    timeWaited = timeWaited + 5000;
                 }
                 finally
                 {
@@ -238,7 +238,7 @@ namespace BelraTix
         private void SetupMinimumUserControls()
         {
            
-            ShowSetupServiceToolLauchButtons();
+            ShowSetupServiceToolLaunchButtons();
             
 
             
@@ -297,7 +297,7 @@ namespace BelraTix
 
         private void PopulateUserControls()
         {
-            ShowSetupServiceToolLauchButtons();
+            ShowSetupServiceToolLaunchButtons();
 
             SetupUserControls();
 
@@ -346,7 +346,7 @@ namespace BelraTix
             
         }
 
-        private void ShowSetupServiceToolLauchButtons()
+        private void ShowSetupServiceToolLaunchButtons()
         {
 
             btnInSite.Enabled = _transfersEnabled;
@@ -463,7 +463,7 @@ namespace BelraTix
                 }
 
 
-                ShowSetupServiceToolLauchButtons();
+                ShowSetupServiceToolLaunchButtons();
                 pnlAuthentication.SetupFormForUser(_userName, false);
             }
 
@@ -711,9 +711,8 @@ namespace BelraTix
             {
                 connectionStatus = sws.CheckConnectionStatusForTool(_userName, _serviceTools.GetServiceToolNames()); 
             }
-            catch (WebException w)
+            catch (WebException)
             {
-                string s = w.ToString();
                 connectionStatus = false;
                 
             }
@@ -1115,7 +1114,7 @@ namespace BelraTix
                 toolStripStatusLabel1.Text = TranslationSupport.getText("STATUS_LBL_INSTALLERERROR");
                 MessageBox.Show(TranslationSupport.getText("MSGBOX_STINSTALLERDLERROR_TEXT") + " " + launchApp.ServiceTool);
                 WriteError("DSM", TranslationSupport.getText("MSGBOX_STINSTALLERDLERROR_TEXT") + " " + launchApp.ServiceTool, "LaunchApplication");
-                ShowSetupServiceToolLauchButtons();
+                ShowSetupServiceToolLaunchButtons();
             }
             else if (fileName.ToUpper().Contains("DOTNETFX35INSTALL.EXE"))
             {
@@ -1230,15 +1229,15 @@ namespace BelraTix
 
         private void ribtnEditCustomer_Click(object sender, EventArgs e)
         {
-            string s = customerViewer.GetSelectedCustomer();
+            string customerId = customerViewer.GetSelectedCustomer();
 
-            if (s.Length == 0)
+            if (customerId.Length == 0)
             {
                 MessageBox.Show(TranslationSupport.getText("MSGBOX_EDITCUSTOMERERROR"));
                 return;
             }
 
-            Popups.Customer customer = new Popups.Customer(s);
+            Popups.Customer customer = new Popups.Customer(customerId);
             customer.ShowDialog();
 
             customerViewer.SetupCustomers();
@@ -1331,7 +1330,7 @@ namespace BelraTix
                         PopulateServiceTools();
                     }
 
-                    ShowSetupServiceToolLauchButtons();
+                    ShowSetupServiceToolLaunchButtons();
                 }
             }
         }
@@ -1367,8 +1366,8 @@ namespace BelraTix
                     toggleConnection();
                 }
 
-                DialogResult result = MessageBox.Show(TranslationSupport.getText("MSGBOX_PATCHAVAILABLE"));
-                int patchespatched = 0;
+                MessageBox.Show(TranslationSupport.getText("MSGBOX_PATCHAVAILABLE"));
+                int patcherPatchCount = 0;
                 foreach( PatchData pd in patchFiles)
                 {
                     if (pd.PatchFileName == "Patcher.zip")
@@ -1377,10 +1376,10 @@ namespace BelraTix
                         {
                             PatchDeployment.MarkPatchAsDeployed(pd.SequenceNumber);
                         }
-                        patchespatched++;
+                        patcherPatchCount++;
                     }
                 }
-                if (patchFiles.Count - patchespatched > 0)
+                if (patchFiles.Count - patcherPatchCount > 0)
                     RunDSMPatcher();
             }
         }
@@ -1397,7 +1396,7 @@ namespace BelraTix
         private bool PatchServiceTool(string ServiceTool, string LaunchPath)
         {
             List<PatchData> patchFiles = PatchDeployment.GetAvailablePatchFiles(ServiceTool, LaunchPath);
-            bool failurecalled = false;
+            bool toolIsRunning = false;
 
             if (patchFiles != null && patchFiles.Count > 0)
             {
@@ -1414,32 +1413,32 @@ namespace BelraTix
                     }
                     return false;
                 }
-                string lpath = Path.GetDirectoryName(LaunchPath);
+                string launchDirectory = Path.GetDirectoryName(LaunchPath);
                 foreach (PatchData pd in patchFiles)
                 {
-                    bool applypath = false;
+                    bool applyPatch = false;
 
                     if (pd.AutoApply)
                     {
-                        applypath = true;
+                        applyPatch = true;
                     }
                     else
                     {
                         DialogResult result = MessageBox.Show(TranslationSupport.getText("MSGBOX_PATCHAPPLYDIALOG"), TranslationSupport.getText("MSGBOX_DSMPATCHAVAILABLE_HEADER"), MessageBoxButtons.YesNo);
                         if (result == DialogResult.Yes)
                         {
-                            applypath = true;
+                            applyPatch = true;
                         }
                     }
 
-                    if (applypath)
+                    if (applyPatch)
                     {
                         string patchpath = Path.Combine(Path.Combine(Path.Combine(ConfigurationData.STMPath, ServiceTool), pd.PatchRelativePath), pd.PatchFileName);
                         string launchfilename = Path.GetFileNameWithoutExtension(LaunchPath);
                         Process[] runningprocesses = Process.GetProcessesByName(launchfilename);
                         if(runningprocesses.Length == 0)
                         {
-                            int result = PatchDeployment.DeployPatch(patchpath, lpath, pd.BatchFile, null);
+                            int result = PatchDeployment.DeployPatch(patchpath, launchDirectory, pd.BatchFile, null);
                         
                             string message = "";
                             switch (result)
@@ -1472,13 +1471,13 @@ namespace BelraTix
                         else
                         {
                             MessageBox.Show(launchfilename + TranslationSupport.getText("MSGBOX_PATCHERROR"));
-                            failurecalled = true;
+                            toolIsRunning = true;
                             break;
                         }
                     }
                 }
             }
-            return failurecalled;
+            return toolIsRunning;
         }
 
         private void ribtnAuthenticateNow_Click(object sender, EventArgs e)

@@ -222,15 +222,9 @@ namespace BelraTix
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void smiStartStopConnection_Click(object sender, EventArgs e)
         {
-            bool connect;
             bool start = (smiStartStopConnection.Text == TranslationSupport.getText("SYSTRAY_CONNECT"));
 
             if(start)
-                connect = true;
-            else
-                connect = false;
-
-            if(connect)
             {
                 if((_displayForm._userName == null) || (_displayForm._userName == ""))
                 {
@@ -320,10 +314,10 @@ namespace BelraTix
         private void RunDSMPatcher()
         {
             string patcherLocation = System.IO.Path.Combine(DSMUtilities.Utilities.ConfigurationData.STMPath, "ServiceToolManagerPatcher.exe");
-            String value = DSMUtilities.Utilities.ConfigurationData.DSMConnectionString;
+            String connectionString = DSMUtilities.Utilities.ConfigurationData.DSMConnectionString;
 
             ProcessStartInfo psi = new ProcessStartInfo(patcherLocation);
-            psi.Arguments = "\"" + value + "\"";
+            psi.Arguments = "\"" + connectionString + "\"";
                 
             Process p = new Process();
             p.StartInfo = psi;

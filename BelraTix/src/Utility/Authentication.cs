@@ -24,11 +24,12 @@ namespace BelraTix.Utility
         }
 
         /// <summary>
-        /// True means the user is still within the period and needs no re-authentication.
+        /// Despite the variable name, true means the user is still within the period and needs no
+        /// re-authentication.
         /// </summary>
         public static Boolean CheckAuthenticationPeriod(String userName)
         {
-            Boolean withinPeriod = false;
+            Boolean expired = false;
 
             // An empty name or no stored authentication date returns false.
             if (userName.Length > 0)
@@ -45,15 +46,15 @@ namespace BelraTix.Utility
 
                     if (authenticationPeriod == -1)
                         // infinite use - no need to authenticate
-                        withinPeriod = true;
+                        expired = true;
 
                     else if (difference.Days < authenticationPeriod)
-                        withinPeriod = true;
+                        expired = true;
                 }
             }
 
 
-            return withinPeriod;
+            return expired;
         }
 
         public static int GetPastDueUses(String userName)
