@@ -423,27 +423,27 @@ namespace DSMUtilities
                 xml.InnerXml = Encryption.Decrypt(tr.ReadToEnd());
                 tr.Close();
 
-                bool addedNode = false;
+                bool toolFound = false;
                 foreach (XmlNode node in xml["ServiceTools"].ChildNodes)
                 {
                     if (node.Attributes["name"].Value.ToLower() == serviceTool.ToLower())
                     {
-                        addedNode = true;
+                        toolFound = true;
                         bool elementExists = true;
-                        XmlElement service = node[nodeName];
-                        if (service == null)
+                        XmlElement element = node[nodeName];
+                        if (element == null)
                         {
                             elementExists = false;
-                            service = xml.CreateElement(nodeName);
+                            element = xml.CreateElement(nodeName);
                         }
-                        service.InnerText = nodeValue;
+                        element.InnerText = nodeValue;
                         if (!elementExists)
                         {
-                            node.AppendChild(service);
+                            node.AppendChild(element);
                         }
                     }
                 }
-                if (!addedNode)
+                if (!toolFound)
                 {
                     AddServiceToolToFileTransferConfig(serviceTool);
                     // Runs again now that the tool's element exists. That inner call writes the
@@ -641,8 +641,8 @@ namespace DSMUtilities
                 {
                     if (node.Attributes["Name"].Value.ToUpper() == serviceTool.ToUpper())
                     {
-                        XmlNode nodes = node["ConfigurationSettings"];
-                        nodeValue = nodes[attributeName].InnerText;
+                        XmlNode configurationSettings = node["ConfigurationSettings"];
+                        nodeValue = configurationSettings[attributeName].InnerText;
                     }
                 }
             }
@@ -847,16 +847,16 @@ namespace DSMUtilities
                             if (item["Name"].InnerText.ToLower() == serviceTool.ToLower())
                             {
                                 bool elementExists = true;
-                                XmlElement service = item[nodeName];
-                                if (service == null)
+                                XmlElement element = item[nodeName];
+                                if (element == null)
                                 {
-                                    service = xml.CreateElement(nodeName);
+                                    element = xml.CreateElement(nodeName);
                                     elementExists = false;
                                 }
-                                service.InnerText = nodeValue;
+                                element.InnerText = nodeValue;
                                 if (!elementExists)
                                 {
-                                    item.AppendChild(service);
+                                    item.AppendChild(element);
                                 }
                             }
                         }
@@ -921,14 +921,14 @@ namespace DSMUtilities
                 {
                     if (serviceTool != null && node.Attributes["Name"].Value.ToUpper() != serviceTool.ToUpper())
                         continue;
-                    XmlNode nodes = node["ConfigurationSettings"];
+                    XmlNode configurationSettings = node["ConfigurationSettings"];
                     // An absent ServiceProviders element or an empty one leaves the result as it
                     // was.
-                    if (nodes["ServiceProviders"] != null && nodes["ServiceProviders"].ChildNodes.Count > 0)
+                    if (configurationSettings["ServiceProviders"] != null && configurationSettings["ServiceProviders"].ChildNodes.Count > 0)
                     {
                         if (lstSPs == null)
                             lstSPs = new List<ServiceProvider>();
-                        foreach (XmlNode item in nodes["ServiceProviders"].ChildNodes)
+                        foreach (XmlNode item in configurationSettings["ServiceProviders"].ChildNodes)
                         {
                             ServiceProvider sp = new ServiceProvider();
                             sp.ServiceProviderID = item["ServiceProviderID"].InnerText;
@@ -961,9 +961,9 @@ namespace DSMUtilities
             newConfigDoc.InsertBefore(xmldecl_Config, newConfigDoc.DocumentElement);
             XmlElement root_Config = newConfigDoc.CreateElement("ServiceTools");
             XmlElement tool = newConfigDoc.CreateElement("ServiceTool");
-            XmlAttribute toolType = newConfigDoc.CreateAttribute("name");
-            toolType.Value = "DASHBOARD";
-            tool.Attributes.Append(toolType);               
+            XmlAttribute nameAttribute = newConfigDoc.CreateAttribute("name");
+            nameAttribute.Value = "DASHBOARD";
+            tool.Attributes.Append(nameAttribute);               
             root_Config.AppendChild(tool);
             newConfigDoc.AppendChild(root_Config);
             string fileName = "FileTransferConfig";
@@ -988,9 +988,9 @@ namespace DSMUtilities
                 tr.Close();
 
                 XmlElement tool = xml.CreateElement("ServiceTool");
-                XmlAttribute toolType = xml.CreateAttribute("name");
-                toolType.Value = serviceTool;
-                tool.Attributes.Append(toolType);
+                XmlAttribute nameAttribute = xml.CreateAttribute("name");
+                nameAttribute.Value = serviceTool;
+                tool.Attributes.Append(nameAttribute);
                 xml["ServiceTools"].AppendChild(tool);
             }
             string encryptedData = Encryption.Encrypt(xml.InnerXml);
@@ -1108,9 +1108,9 @@ namespace DSMUtilities
         /// </summary>
         public static void SaveObjectAsXML(string fileName, Type objectType, object obj)
         {
-            XmlSerializer xsThrottleControlData = new XmlSerializer(objectType);
+            XmlSerializer serializer = new XmlSerializer(objectType);
             TextWriter writer = new StreamWriter(fileName);
-            xsThrottleControlData.Serialize(writer, obj);
+            serializer.Serialize(writer, obj);
             writer.Close();
         }
 
@@ -1121,10 +1121,10 @@ namespace DSMUtilities
         public static void SaveEmptyObject(string fileName, string className)
         {
             XmlDocument xmlObject = new XmlDocument();
-            XmlDeclaration xmldecl_Patch = xmlObject.CreateXmlDeclaration("1.0", "utf-8", null);
-            XmlElement root_Patch = xmlObject.CreateElement(className);
-            xmlObject.InsertBefore(xmldecl_Patch, xmlObject.DocumentElement);
-            xmlObject.AppendChild(root_Patch);
+            XmlDeclaration declaration = xmlObject.CreateXmlDeclaration("1.0", "utf-8", null);
+            XmlElement root = xmlObject.CreateElement(className);
+            xmlObject.InsertBefore(declaration, xmlObject.DocumentElement);
+            xmlObject.AppendChild(root);
             xmlObject.Save(fileName);
         }
 
@@ -1151,16 +1151,16 @@ namespace DSMUtilities
         /// </summary>
         public static string GetFilePath(string fullPath)
         {
-            string fileName = "";
+            string filePath = "";
             if (fullPath.LastIndexOf("\\") > 1)
             {
-                fileName = fullPath.Substring(0, (fullPath.LastIndexOf("\\")));
+                filePath = fullPath.Substring(0, (fullPath.LastIndexOf("\\")));
             }
             else
             {
-                fileName = "";
+                filePath = "";
             }
-            return fileName;
+            return filePath;
         }
         /// <summary>
         /// Includes the dot: "b.txt" gives ".txt". A name whose only dot is at index 0, such as
