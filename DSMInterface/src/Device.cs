@@ -36,7 +36,7 @@ namespace DSMInterface
             int? configurationID = null;
             if (ModelConfigurationWeighingData != null)
             {
-                configurationID = DataAccessUtilities.GetConfiguationWeighingID(ModelConfigurationWeighingData.Configuration,
+                configurationID = DataAccessUtilities.GetConfigurationWeighingID(ModelConfigurationWeighingData.Configuration,
                     ModelConfigurationWeighingData.ModelName, ModelConfigurationWeighingData.Manufacturer);
             }
             object[] values = new object[] { "@CustomerID", CustomerID, "@SerialNumber", SerialNumber,

@@ -197,7 +197,7 @@ namespace BelraTix.Data_Classes
             // The ID is resolved from Configuration, ModelName and Manufacturer together. A device
             // without configuration data keeps ConfigurationID_Weighing null.
             ConfigurationID_Weighing =
-                DataAccessUtilities.GetConfiguationWeighingID(
+                DataAccessUtilities.GetConfigurationWeighingID(
                 device.ModelConfigurationWeighingData.Configuration,
                 device.ModelConfigurationWeighingData.ModelName,
                 device.ModelConfigurationWeighingData.Manufacturer);
@@ -269,7 +269,7 @@ namespace BelraTix.Data_Classes
         if (device.ModelConfigurationWeighingData != null)
         {
             ConfigurationID_Weighing =
-                DataAccessUtilities.GetConfiguationWeighingID(device.ModelConfigurationWeighingData.Configuration, device.ModelConfigurationWeighingData.ModelName, device.ModelConfigurationWeighingData.Manufacturer);
+                DataAccessUtilities.GetConfigurationWeighingID(device.ModelConfigurationWeighingData.Configuration, device.ModelConfigurationWeighingData.ModelName, device.ModelConfigurationWeighingData.Manufacturer);
         }
         ModelTypeID = DataAccessUtilities.GetModelTypeID(device.ModelType);
 

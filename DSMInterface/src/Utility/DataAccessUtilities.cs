@@ -15,7 +15,7 @@ namespace DSMInterface.Utility
         /// The ID of the model's configuration, found by configuration name, model name and the
         /// model's manufacturer together; null when no such configuration is stored.
         /// </summary>
-        public static int? GetConfiguationWeighingID(string configuration, string modelName, string manufacturer)
+        public static int? GetConfigurationWeighingID(string configuration, string modelName, string manufacturer)
         {
             DataTable dt = Fill("select ConfigurationID from Configuration_Weighing" +
                 " inner join Model on Model.ModelName = Configuration_Weighing.ModelName" +
