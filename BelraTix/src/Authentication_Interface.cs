@@ -170,7 +170,7 @@ namespace BelraTix
         }
 
 
-        private bool IsIndirectPasswordStrongEnough()
+        private bool IsPasswordStrongEnough()
         {
             if (txtPassword.Text.Length < MINIMUM_PASSWORD_LENGTH || txtPassword.Text.Length > MAXIMUM_PASSWORD_LENGTH)
                 return false;
@@ -209,7 +209,7 @@ namespace BelraTix
                 // Only first-time setup enforces the length rule; known users are sent to the
                 // service whatever their password length. With limits 4 and 24, "abc" is rejected
                 // and "abcd" passes.
-                if (!IsIndirectPasswordStrongEnough())
+                if (!IsPasswordStrongEnough())
                 {
                     MessageBox.Show(TranslationSupport.getText("MSGBOX_PASSWORD_STRENGTH_FAILED"));
                     return;
