@@ -226,6 +226,10 @@ namespace DSM.Tests
                     viewer.RefreshFileView();
 
                     Assert.Equal(@"DSM\" + toolB + @"\Docs", tree.SelectedNode.FullPath);
+
+                    // A rebuild of the tree, as Authenticate Now runs it, keeps no removed node as the selection.
+                    viewer.SetupFileViewer(tools);
+                    viewer.RefreshFileView();
                 }
             }
             finally

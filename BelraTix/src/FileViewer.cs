@@ -183,6 +183,8 @@ namespace BelraTix
 
             DirectoryInfo dsmDirectory = new DirectoryInfo(dsmDirectoryPath);
             TreeNode rootNode = new TreeNode("DSM");
+            // The selection is dropped with the old nodes, so no removed node stays selected.
+            treeViewFiles.SelectedNode = null;
             treeViewFiles.Nodes.Clear();
             if (dsmDirectory.Exists)
             {
